@@ -1,0 +1,4 @@
+namespace Zaltavex.GarviTra.Threads
+{
+    public delegate void DoWorkerThreadHandler();
+}
