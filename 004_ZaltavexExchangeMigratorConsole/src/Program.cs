@@ -205,6 +205,7 @@ namespace Zaltavex.ExchangeMigratorConsole
 
         private static void ShowCriticalException(string message, bool localized)
         {
+            MessageBox.Show(localized ? Localization.TextTranslator.Instance.GetText(message) : message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
     }
 }

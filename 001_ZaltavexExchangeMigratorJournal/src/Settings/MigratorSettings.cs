@@ -152,8 +152,8 @@ namespace Zaltavex.ExchangeMigratorJournal.Settings
         /// </summary>
         private const string                 StrTrue         = "true";
         private const string                 StrFalse        = "false";
-        private       Logger.Helper          m_log;
-        private       RijndaelManaged        m_rijndael;
+        private       Logger.Helper          m_log = new Logger.Helper("MigratorSettings");
+        private       RijndaelManaged        m_rijndael = CreateCipher();
         private       JournalDatabase        m_database;
 
         /// <summary>
@@ -189,6 +189,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Settings
             { SettingsKeys.ExServerLdapStoredLocation,      string.Empty },
             { SettingsKeys.ExServerServerSourcePublicFoldersAddress, string.Empty },
             { SettingsKeys.ExServerServerVersion,           $"{(int)ExchangeVersion.Exchange2013}" },
+            { SettingsKeys.ExServerServerImpersonification, $"{(int)ConnectingIdType.SmtpAddress}" },
             { SettingsKeys.ExServerTrustCertificate,        StrFalse },
             { SettingsKeys.ExServerUseSsl,                  StrFalse },
             { SettingsKeys.ExServerUseStandardPath,         StrTrue },
@@ -299,7 +300,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Settings
         public string   InitFilePath                { get; set; }
         public string   MigrationPath               { get; set; }
         public string   LogsPath                    { get; set; }
-        public LogLevel InitLogLevel                { get; set; }
+        public LogLevel InitLogLevel                { get; set; } = LogLevel.Debug;
 
         public string SelectedPath { get; set; }
 
@@ -1103,6 +1104,15 @@ namespace Zaltavex.ExchangeMigratorJournal.Settings
         public string GetZaltaVexAdmin(bool sourceServer)
         {
             return sourceServer ? ZaltavexSourceAdminUsername : ZaltavexServerAdminUsername;
+        }
+
+        /// <summary>
+        /// The journal keeps passwords encrypted under this fixed key, so every run reads them back.
+        /// </summary>
+        private static RijndaelManaged CreateCipher()
+        {
+            var key = new Rfc2898DeriveBytes("Zaltavex Exchange Migrator journal", Encoding.UTF8.GetBytes("MigratorSettings"), 1000);
+            return new RijndaelManaged { Key = key.GetBytes(32), IV = key.GetBytes(16) };
         }
 
         /// <summary>

@@ -10,7 +10,9 @@ namespace Zaltavex.ExchangeMigratorDefs.Enums
         /// </summary>
         EmailsAndGroupware,
         EmailsOnly,
-        GroupwareOnly
+        GroupwareOnly,
+
+        ScopeAccount = EmailsAndGroupware
     }
 
     /// <summary>
@@ -35,7 +37,16 @@ namespace Zaltavex.ExchangeMigratorDefs.Enums
         SollevanConnect,
         ZaltaVexServer,
         ImapServer,
-        Office365
+        Office365,
+
+        SOLLEVAN = SollevanConnect,
+        Sollevan = SollevanConnect,
+        ZALTAVEX = ZaltaVexServer,
+        Zaltavex = ZaltaVexServer,
+        Exchange = MicrosoftExchange,
+        LDAP = MicrosoftExchange,
+        GRAPH = Office365,
+        OnlineExchange = Office365
     }
 
     /// <summary>

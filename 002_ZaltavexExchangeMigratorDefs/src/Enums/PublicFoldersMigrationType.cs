@@ -20,6 +20,13 @@ namespace Zaltavex.ExchangeMigratorDefs.Enums
         /// <summary>
         /// Just explore public folders.
         /// </summary>
-        Enabled
+        Enabled,
+
+        None = Disabled,
+        MoveToMainLocation = AllInOne,
+        GroupAll = AllInOne,
+        GroupEach = OneInOne,
+        PublicFolder = Enabled,
+        SharedFolderOnly = Enabled
     }
 }

@@ -44,7 +44,7 @@ namespace Zaltavex.ExchangeMigratorConsole.Tools
             }
         }
 
-        public static string Colon(string text)
+        public static string Colon(this string text)
         {
             return string.Format("{0}:", text);
         }

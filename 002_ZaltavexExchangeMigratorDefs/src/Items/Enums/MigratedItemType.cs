@@ -16,6 +16,11 @@ namespace Zaltavex.ExchangeMigratorDefs.Items.Enums
         /// <summary>
         /// Last member, so the default value is DistributionGroup, not Unknown.
         /// </summary>
-        Unknown
+        Unknown,
+
+        DIST_GROUP = DistributionGroup,
+        USER_GROUP = UserGroup,
+        STATIC_ROUTE = StaticRoute,
+        MAILBOX = PublicFolder
     }
 }

@@ -8,7 +8,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
 using Zaltavex.ExchangeMigratorLib.ZaltaVex;
-using Zaltavex.GarviTra.Log.Logger;
+using static Zaltavex.GarviTra.Log.Logger;
 using Zaltavex.ExchangeMigratorJournal.Core;
 using Zaltavex.ExchangeMigratorLib.IMAP;
 using Microsoft.Win32;

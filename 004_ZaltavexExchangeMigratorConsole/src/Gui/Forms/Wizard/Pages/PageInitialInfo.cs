@@ -270,10 +270,10 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
                     "Low Priority",
                     "Debug Messages (can be very large, in GBs)"});
 				// The inverse of ComboIndexToLogLevel, so the level's numeric value runs opposite
-				// to the item order. A value of 0 selects index 4 (Debug Messages), and 4 selects
-				// index 0 (Errors). The value must stay within 0..4 to land on one of the five
-				// items.
-				CbLogLevel.SelectedIndex = 4 - (int)MigratorSettings.Instance.InitLogLevel;
+				// to the item order. Debug (1, the level without an init file) selects index 4
+				// (Debug Messages), and Error (5) selects index 0 (Errors). The value must stay
+				// within 1..5 to land on one of the five items.
+				CbLogLevel.SelectedIndex = 5 - (int)MigratorSettings.Instance.InitLogLevel;
 
 				if (string.IsNullOrWhiteSpace(MigratorSettings.Instance.MigrationPath))
 				{

@@ -46,6 +46,7 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
         public void Init()
         {
             LoadSettings();
+            PageParent.SilentNext();
         }
 
         public bool AlternativeNextAction()
