@@ -238,9 +238,9 @@ namespace Zaltavex.ExchangeMigratorJournal.Settings
             { SettingsKeys.CreateEmptyDomains,              StrFalse },
             { SettingsKeys.CreateRemoteAddress,             StrFalse },
             { SettingsKeys.RemoteAddressPrefix,             "migrated" },
-            { SettingsKeys.MigratorCoreCount,               "32" },
+            { SettingsKeys.MigratorCoreCount,               "2" },
             { SettingsKeys.MessageSizeLimit,                "10" },
-            { SettingsKeys.ItemQueueLength,                 "768" },
+            { SettingsKeys.ItemQueueLength,                 "250" },
             { SettingsKeys.MigrateDeletedItems,             StrTrue },
             { SettingsKeys.IncludeDeletedGroupware,         StrFalse },
             { SettingsKeys.UseDateFrom,                     StrFalse },
@@ -993,7 +993,8 @@ namespace Zaltavex.ExchangeMigratorJournal.Settings
                 {
                     if (!m_defaultInitFileSettings.ContainsKey(setting.Key))
                     {
-                        Settings[setting.Key] = setting.Value;
+                        // The file holds passwords as plain text; Settings keeps them encrypted.
+                        Settings[setting.Key] = setting.Key.EndsWith("password") || setting.Key == SettingsKeys.Office365ClientSecret ? EncryptPassword(setting.Value) : setting.Value;
                     }
                 }
             }

@@ -118,7 +118,7 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms
             Name = "FormCustomMessageBox";
             ShowIcon = false;
             ShowInTaskbar = false;
-            StartPosition = FormStartPosition.CenterParent;
+            StartPosition = FormStartPosition.CenterScreen;
             layoutMain.ResumeLayout(false);
             layoutMain.PerformLayout();
             layoutButtons.ResumeLayout(false);

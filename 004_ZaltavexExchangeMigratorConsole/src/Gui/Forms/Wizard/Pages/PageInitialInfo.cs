@@ -331,10 +331,10 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
         private void BtnConfigure_Click(object sender, EventArgs e)
         {
             // The wrapper check runs only in the constructor, so the app restarts itself to
-            // re-evaluate it. The path is quoted so spaces don't split it.
+            // re-evaluate it. Shell execution takes the path with its spaces as one file name.
             AppCore.Instance.UpdateRcpWrapper();
             Process proc = new System.Diagnostics.Process();
-            proc.StartInfo.FileName = "\"" + Assembly.GetExecutingAssembly().Location + "\"";
+            proc.StartInfo.FileName = Assembly.GetExecutingAssembly().Location;
             proc.StartInfo.Arguments = "--sleep";
             proc.Start();
             Application.Exit();

@@ -71,7 +71,7 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
             this.TableLayoutPanel.Name = "TableLayoutPanel";
             this.TableLayoutPanel.RowCount = 3;
             this.TableLayoutPanel.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 50F));
-            this.TableLayoutPanel.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 245F));
+            this.TableLayoutPanel.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 300F));
             this.TableLayoutPanel.RowStyles.Add(new System.Windows.Forms.RowStyle());
             this.TableLayoutPanel.Size = new System.Drawing.Size(684, 527);
             this.TableLayoutPanel.TabIndex = 0;
@@ -104,7 +104,7 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
             this.GbZaltavexServer.Dock = System.Windows.Forms.DockStyle.Fill;
             this.GbZaltavexServer.Location = new System.Drawing.Point(3, 53);
             this.GbZaltavexServer.Name = "GbZaltavexServer";
-            this.GbZaltavexServer.Size = new System.Drawing.Size(678, 239);
+            this.GbZaltavexServer.Size = new System.Drawing.Size(678, 294);
             this.GbZaltavexServer.TabIndex = 1;
             this.GbZaltavexServer.TabStop = false;
             this.GbZaltavexServer.Text = "ZaltaVex Server Settings";

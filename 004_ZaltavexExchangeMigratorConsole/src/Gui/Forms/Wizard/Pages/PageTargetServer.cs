@@ -7,6 +7,7 @@ using Zaltavex.ExchangeMigratorConsole.Tools;
 using Zaltavex.ExchangeMigratorJournal.Enums;
 using Zaltavex.ExchangeMigratorJournal.Settings;
 using Zaltavex.GarviTra.Api;
+using Zaltavex.GarviTra.Log;
 
 namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
 {
@@ -139,6 +140,8 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
                 settings.ZaltavexServerMailPath = facts["C_System_Storage_Dir_MailPath"];
                 settings.ZaltavexServerGwSuperUser = facts["C_GW_SuperUser"];
                 settings.ZaltavexServerGwSuperPass = facts["C_GW_SuperPass"];
+                Logger.Instance.WriteLog(LogLevel.Normal, string.Format("ZaltaVex server {0} on {1}, mail path {2}",
+                    settings.ZaltavexServerVersion, settings.ZaltavexServerOsType, settings.ZaltavexServerMailPath));
             };
             worker.RunWorkerCompleted += (sender, e) => done(e.Error?.Message);
             worker.RunWorkerAsync();
