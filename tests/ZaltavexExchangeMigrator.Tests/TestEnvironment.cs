@@ -99,6 +99,40 @@ namespace Zaltavex.ExchangeMigrator.Tests
             }
         }
 
+        /// <summary>
+        /// Answers the next modal dialog of type T with the result and returns the texts it showed.
+        /// </summary>
+        public static System.Collections.Generic.List<string> AnswerDialogs<T>(DialogResult result) where T : Form
+        {
+            var texts = new System.Collections.Generic.List<string>();
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (sender, e) =>
+            {
+                foreach (var dialog in Application.OpenForms.OfType<T>().Where(form => form.Modal).ToList())
+                {
+                    texts.Add(string.Join("\n", dialog.Controls.Find("lbMainText", true).Select(label => label.Text)));
+                    dialog.DialogResult = result;
+                }
+            };
+            timer.Start();
+            return texts;
+        }
+
+        /// <summary>
+        /// A page shown in a window of its own, as the wizard shows it, with the wizard as parent.
+        /// </summary>
+        public static T ShowPage<T>(T page) where T : UserControl, Zaltavex.ExchangeMigratorConsole.Interfaces.IPage
+        {
+            page.PageParent = new Zaltavex.ExchangeMigratorConsole.Gui.Forms.FormWizardMain();
+            var form = new Form { Width = 900, Height = 700 };
+            page.Dock = DockStyle.Fill;
+            form.Controls.Add(page);
+            form.Show();
+            page.Init();
+            Application.DoEvents();
+            return page;
+        }
+
         public static T Find<T>(Control root, string name) where T : Control
         {
             return (T)root.Controls.Find(name, true).Single();
