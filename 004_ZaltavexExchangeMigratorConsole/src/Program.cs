@@ -163,6 +163,7 @@ namespace Zaltavex.ExchangeMigratorConsole
             if (m_guardingMutex != null)
             {
                 m_guardingMutex.ReleaseMutex();
+                NamedMutexStandIn.Release(@"ZaltavexExchangeMigratorGuardingMutex");
             }
         }
 
@@ -173,7 +174,7 @@ namespace Zaltavex.ExchangeMigratorConsole
             // mutex, so the creator holds it for the whole run.
             m_guardingMutex = new Mutex(true, @"ZaltavexExchangeMigratorGuardingMutex", out tempRes);
             GC.KeepAlive(m_guardingMutex);
-            return tempRes;
+            return tempRes && NamedMutexStandIn.Acquire(@"ZaltavexExchangeMigratorGuardingMutex");
         }
         /// <summary>
         /// ExceptionObject need not be an Exception. Only real exceptions contribute a stack trace.

@@ -361,8 +361,8 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
 			this.tableLayoutPanel1.ColumnCount = 1;
 			this.tableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
 			this.tableLayoutPanel1.Controls.Add(this.lbBatchName, 0, 0);
-			this.tableLayoutPanel1.Controls.Add(this.lbProgressCaption, 0, 0);
-			this.tableLayoutPanel1.Controls.Add(this.tabControl, 0, 1);
+			this.tableLayoutPanel1.Controls.Add(this.lbProgressCaption, 0, 1);
+			this.tableLayoutPanel1.Controls.Add(this.tabControl, 0, 2);
 			this.tableLayoutPanel1.Dock = DockStyle.Fill;
 			this.tableLayoutPanel1.Location = new Point(0, 0);
 			this.tableLayoutPanel1.Name = "tableLayoutPanel1";
