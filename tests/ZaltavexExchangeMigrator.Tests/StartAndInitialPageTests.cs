@@ -71,6 +71,7 @@ namespace Zaltavex.ExchangeMigrator.Tests
         public void MissingMigrationFolderTurnsPinkAndBlocksNext()
         {
             TestEnvironment.NewJournal();
+            WindowsStandIns.Run("vcredist_2015_x64.exe");
             using (var form = new FormWizardMain())
             {
                 var page = (PageInitialInfo)TestEnvironment.Find<Panel>(form, "panelPage").Controls[0];

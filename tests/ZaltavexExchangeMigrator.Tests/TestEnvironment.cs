@@ -100,7 +100,7 @@ namespace Zaltavex.ExchangeMigrator.Tests
         }
 
         /// <summary>
-        /// Answers the next modal dialog of type T with the result and returns the texts it showed.
+        /// Answers the next modal dialog of type T with the result and returns the text it showed.
         /// </summary>
         public static System.Collections.Generic.List<string> AnswerDialogs<T>(DialogResult result) where T : Form
         {
@@ -112,6 +112,7 @@ namespace Zaltavex.ExchangeMigrator.Tests
                 {
                     texts.Add(string.Join("\n", dialog.Controls.Find("lbMainText", true).Select(label => label.Text)));
                     dialog.DialogResult = result;
+                    timer.Stop();
                 }
             };
             timer.Start();
