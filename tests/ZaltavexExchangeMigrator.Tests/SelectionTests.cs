@@ -16,9 +16,11 @@ namespace Zaltavex.ExchangeMigrator.Tests
 {
     public class SelectionTests
     {
+        private static string s_journalFolder;
+
         private static PageSelection LoadAll()
         {
-            TestEnvironment.NewJournal();
+            s_journalFolder = TestEnvironment.NewJournal();
             TestEnvironment.UseStandIns();
             var page = TestEnvironment.ShowPage(new PageSelection());
             TestEnvironment.Find<Button>(page, "BtnLoadAll").PerformClick();
@@ -95,9 +97,10 @@ namespace Zaltavex.ExchangeMigrator.Tests
             Select(page, "bob@example.com", "staff@example.com");
 
             Assert.True(page.Next());
+            Assert.Equal(2, MigratorSettings.Instance.FoundDomains["example.com"].SelectedItems.Count);
+            TestEnvironment.OpenJournal(s_journalFolder);
 
             Assert.Equal(new[] { "bob@example.com", "staff@example.com" }, JournalOperator.Instance.LoadSelection("example.com").Select(item => item.Address));
-            Assert.Equal(2, MigratorSettings.Instance.FoundDomains["example.com"].SelectedItems.Count);
         }
 
         [Fact]

@@ -33,6 +33,7 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
         public PageReview()
         {
             this.InitializeComponent();
+            this.ChbCreateRemoteAddress.CheckedChanged += (sender, e) => tbRemoteAddress.Enabled = ChbCreateRemoteAddress.Checked;
             this.Localize();
         }
 
