@@ -28,7 +28,7 @@ namespace Zaltavex.ExchangeMigrator.Tests
             return page;
         }
 
-        public static void Select(PageSelection page, params string[] addresses)
+        internal static void Select(PageSelection page, params string[] addresses)
         {
             var combo = TestEnvironment.Find<ComboBox>(page, "comboSelectionDomain");
             var grid = TestEnvironment.Find<DataGridView>(page, "gridFoundUsers");

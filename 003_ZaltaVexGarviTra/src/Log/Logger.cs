@@ -260,7 +260,7 @@ namespace Zaltavex.GarviTra.Log
             {
                 if (m_writer == null)
                 {
-                    m_writer = new StreamWriter(new FileStream(m_path, FileMode.Append, FileAccess.Write, FileShare.ReadWrite), Encoding.UTF8);
+                    m_writer = new StreamWriter(new FileStream(m_path, FileMode.Append, FileAccess.Write, FileShare.ReadWrite), new UTF8Encoding(false));
                 }
             }
 
