@@ -30,11 +30,13 @@ namespace Zaltavex.ExchangeMigrator.Tests
         /// A fresh journal with the stand-ins' settings and a saved selection of the objects, which
         /// page 4 restores after "Load all" and saves to the domains on Next.
         /// </summary>
-        internal static void Select(params string[] addresses)
+        internal static void Select(params string[] addresses) => Select(PublicFoldersMigrationType.None, addresses);
+
+        internal static void Select(PublicFoldersMigrationType publicFolders, params string[] addresses)
         {
             TestEnvironment.NewJournal();
             TestEnvironment.UseStandIns();
-            MigratorSettings.Instance.PublicFoldersMigration = PublicFoldersMigrationType.None;
+            MigratorSettings.Instance.PublicFoldersMigration = publicFolders;
             MigratorSettings.Instance.MergeAccounts = true;
             foreach (var domain in addresses.GroupBy(address => address.Split('@')[1]))
             {
@@ -59,7 +61,9 @@ namespace Zaltavex.ExchangeMigrator.Tests
             var page = TestEnvironment.ShowPage(new PageMigration());
             var log = TestEnvironment.Find<RichTextBox>(page, "tbMainLog");
             TestEnvironment.PumpUntil(() => log.Text.Contains("Migration f"), 120);
-            int all = MigratorSettings.Instance.FoundDomains.Values.Sum(domain => domain.SelectedItems.Count);
+            var settings = MigratorSettings.Instance;
+            int all = settings.FoundDomains.Values.Sum(domain => domain.SelectedItems.Count) +
+                (settings.PublicFoldersMigration == PublicFoldersMigrationType.None ? 0 : settings.IwPublicFolderList.Values.Sum(folders => folders.Count));
             Assert.Contains("Migration finished", log.Text);
             Assert.Equal($"Migrated {all} users of {all}", TestEnvironment.Find<Label>(page, "lbProgressCaption").Text);
             Assert.True(page.Next());
@@ -185,6 +189,19 @@ namespace Zaltavex.ExchangeMigrator.Tests
 
             Assert.Equal(Lines(Source("bob@example.com"), (folder, message) => s_groupware.Contains(folder) == groupware),
                 Lines(Added(before, Target("bob@example.com"))));
+        }
+
+        [Fact]
+        public void GroupAllMigratesThePublicFoldersIntoOneGroup()
+        {
+            Select(PublicFoldersMigrationType.GroupAll, "dave@sample.org");
+            var before = Target("public@public.folders");
+
+            Migrate();
+
+            var added = Added(before, Target("public@public.folders"));
+            Assert.Equal(2, added["Announcements"].Count);
+            Assert.Single(added["Shared Files"]);
         }
     }
 }

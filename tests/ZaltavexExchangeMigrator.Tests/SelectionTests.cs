@@ -47,6 +47,16 @@ namespace Zaltavex.ExchangeMigrator.Tests
             return TestEnvironment.Find<DataGridView>(page, "gridSelectedUsers").Rows.Cast<DataGridViewRow>().Select(row => (string)row.Cells["Address"].Value).ToList();
         }
 
+        /// <summary>
+        /// "Selection from file" with the file's text; lines that page 4 does not list start a search.
+        /// </summary>
+        private static void ReadSelectionFile(PageSelection page, string text)
+        {
+            var file = new MemoryStream(Encoding.UTF8.GetBytes(text));
+            typeof(PageSelection).GetMethod("ReadSelectedUsersFromFile", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new object[] { file, true });
+            TestEnvironment.PumpUntil(() => page.Enabled && MigratorSettings.Instance.FoundDomains.Count > 0);
+        }
+
         [Fact]
         public void LoadAllFillsTheDomainsWithTheSourcesObjects()
         {
@@ -110,13 +120,22 @@ namespace Zaltavex.ExchangeMigrator.Tests
             TestEnvironment.UseStandIns();
             MigratorSettings.Instance.FoundDomains.Clear();
             var page = TestEnvironment.ShowPage(new PageSelection());
-            var file = new MemoryStream(Encoding.UTF8.GetBytes("carol@example.com\nnobody@example.com\n"));
 
-            typeof(PageSelection).GetMethod("ReadSelectedUsersFromFile", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new object[] { file, true });
-            TestEnvironment.PumpUntil(() => page.Enabled && MigratorSettings.Instance.FoundDomains.Count > 0);
+            ReadSelectionFile(page, "carol@example.com\nnobody@example.com\n");
 
             Assert.Equal(new[] { "carol@example.com" }, SelectedAddresses(page));
             Assert.Equal(new[] { "carol@example.com" }, MigratorSettings.Instance.FoundDomains["example.com"].Items.Select(item => item.SourceAddress));
+        }
+
+        [Fact]
+        public void SecondSearchListsEachPublicFolderOnce()
+        {
+            var page = LoadAll();
+
+            ReadSelectionFile(page, "ghost@example.com\n");
+
+            Assert.Equal(new[] { "Public/Announcements", "Public/Shared Files" },
+                MigratorSettings.Instance.IwPublicFolderList.Values.SelectMany(folders => folders).Select(folder => folder.UserSourceAddress));
         }
     }
 }

@@ -10,7 +10,7 @@ namespace Zaltavex.GarviTra.Log
     /// </summary>
     public static class LogNamesRepository
     {
-        private static DateTime? s_runTime;
+        private static DateTime? m_runTime;
 
         /// <summary>{0} is the time, {1} the log name; used for a rotated file.</summary>
         public static string FileNameFormat { get; set; } = "{0:yyyy_MM_dd_HH_mm_ss}__{1}.txt";
@@ -25,11 +25,11 @@ namespace Zaltavex.GarviTra.Log
         /// </summary>
         public static string GetDirectoryName(string baseDirectory, bool newRun)
         {
-            if (newRun || s_runTime == null)
+            if (newRun || m_runTime == null)
             {
-                s_runTime = DateTime.Now;
+                m_runTime = DateTime.Now;
             }
-            return Path.Combine(baseDirectory, string.Format(DirectoryNameFormat, s_runTime.Value, Process.GetCurrentProcess().Id));
+            return Path.Combine(baseDirectory, string.Format(DirectoryNameFormat, m_runTime.Value, Process.GetCurrentProcess().Id));
         }
     }
 }

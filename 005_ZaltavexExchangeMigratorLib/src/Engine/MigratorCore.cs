@@ -29,9 +29,9 @@ namespace Zaltavex.ExchangeMigratorEngine.MigrationCore
     /// </summary>
     public class MigratorCore
     {
-        private static readonly object s_lock = new object();
-        private static Run s_run;
-        private static int s_coreNumber;
+        private static readonly object m_lock = new object();
+        private static Run m_sharedRun;
+        private static int m_coreNumber;
 
         private IPageMigration m_page;
         private Run m_run;
@@ -42,11 +42,11 @@ namespace Zaltavex.ExchangeMigratorEngine.MigrationCore
         public MigratorCore(IPageMigration page)
         {
             m_page = page;
-            lock (s_lock)
+            lock (m_lock)
             {
-                if (s_run == null)
-                    s_run = new Run();
-                m_run = s_run;
+                if (m_sharedRun == null)
+                    m_sharedRun = new Run();
+                m_run = m_sharedRun;
                 m_run.ActiveCores++;
             }
         }
@@ -55,7 +55,7 @@ namespace Zaltavex.ExchangeMigratorEngine.MigrationCore
 
         public void Start()
         {
-            m_thread = new Thread(Work) { IsBackground = true, Name = "Core " + Interlocked.Increment(ref s_coreNumber) };
+            m_thread = new Thread(Work) { IsBackground = true, Name = "Core " + Interlocked.Increment(ref m_coreNumber) };
             m_thread.Start();
         }
 
@@ -81,9 +81,9 @@ namespace Zaltavex.ExchangeMigratorEngine.MigrationCore
         /// </summary>
         public static void Reset()
         {
-            lock (s_lock)
+            lock (m_lock)
             {
-                s_run = null;
+                m_sharedRun = null;
             }
         }
 
@@ -99,7 +99,7 @@ namespace Zaltavex.ExchangeMigratorEngine.MigrationCore
                 {
                     bool success = MigrateObject(item);
                     int finished, all;
-                    lock (s_lock)
+                    lock (m_lock)
                     {
                         finished = ++m_run.Finished;
                         all = m_run.All;
@@ -116,7 +116,7 @@ namespace Zaltavex.ExchangeMigratorEngine.MigrationCore
             finally
             {
                 bool report;
-                lock (s_lock)
+                lock (m_lock)
                 {
                     m_run.ActiveCores--;
                     report = !m_stop && m_run.ActiveCores == 0 && m_run.IsEmpty && !m_run.FinishReported;

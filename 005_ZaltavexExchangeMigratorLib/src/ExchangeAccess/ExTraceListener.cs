@@ -11,8 +11,8 @@ namespace Zaltavex.ExchangeMigratorLib.ExchangeAccess
     /// </summary>
     public class ExTraceListener : ITraceListener
     {
-        private static readonly object s_lock = new object();
-        private static string s_traceFile;
+        private static readonly object m_lock = new object();
+        private static string m_traceFile;
 
         /// <summary>
         /// Read by ExchangeConnector when it builds a service.
@@ -21,24 +21,24 @@ namespace Zaltavex.ExchangeMigratorLib.ExchangeAccess
 
         public static void SetTracePath(string directory)
         {
-            lock (s_lock)
+            lock (m_lock)
             {
-                s_traceFile = Path.Combine(directory, "ews-trace.txt");
+                m_traceFile = Path.Combine(directory, "ews-trace.txt");
             }
         }
 
         public void Trace(string traceType, string traceMessage)
         {
             string line = $"[{traceType}] {traceMessage}";
-            lock (s_lock)
+            lock (m_lock)
             {
-                if (s_traceFile == null)
+                if (m_traceFile == null)
                 {
                     Logger.Instance.WriteLog(line);
                     return;
                 }
-                Directory.CreateDirectory(Path.GetDirectoryName(s_traceFile));
-                File.AppendAllText(s_traceFile, $"{DateTime.Now:yyyy-MM-dd HH:mm:ss.fff} {line}{Environment.NewLine}");
+                Directory.CreateDirectory(Path.GetDirectoryName(m_traceFile));
+                File.AppendAllText(m_traceFile, $"{DateTime.Now:yyyy-MM-dd HH:mm:ss.fff} {line}{Environment.NewLine}");
             }
         }
     }

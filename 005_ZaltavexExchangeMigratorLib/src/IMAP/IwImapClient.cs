@@ -18,10 +18,10 @@ namespace Zaltavex.ExchangeMigratorLib.IMAP
     public class IwImapClient : IDisposable
     {
         private const int c_idleCheckMs = 30000;
-        private static readonly TimeSpan s_noopAfter = TimeSpan.FromSeconds(60);
-        private static readonly List<IwImapClient> s_clients = new List<IwImapClient>();
-        private static Thread s_idleThread;
-        private static ManualResetEvent s_idleStop;
+        private static readonly TimeSpan m_noopAfter = TimeSpan.FromSeconds(60);
+        private static readonly List<IwImapClient> m_clients = new List<IwImapClient>();
+        private static Thread m_idleThread;
+        private static ManualResetEvent m_idleStop;
 
         private ImapClient m_client = new ImapClient();
         private DateTime m_lastUse = DateTime.UtcNow;
@@ -45,9 +45,9 @@ namespace Zaltavex.ExchangeMigratorLib.IMAP
         {
             Run(() => m_client.Authenticate(username, password));
 
-            lock (s_clients)
+            lock (m_clients)
             {
-                s_clients.Add(this);
+                m_clients.Add(this);
             }
         }
 
@@ -156,9 +156,9 @@ namespace Zaltavex.ExchangeMigratorLib.IMAP
 
         public void Dispose()
         {
-            lock (s_clients)
+            lock (m_clients)
             {
-                s_clients.Remove(this);
+                m_clients.Remove(this);
             }
 
             try
@@ -174,29 +174,29 @@ namespace Zaltavex.ExchangeMigratorLib.IMAP
 
         public static void InitIdleThread()
         {
-            lock (s_clients)
+            lock (m_clients)
             {
-                if (s_idleThread != null)
+                if (m_idleThread != null)
                     return;
 
-                s_idleStop = new ManualResetEvent(false);
-                s_idleThread = new Thread(IdleLoop) { IsBackground = true, Name = "IMAP idle" };
-                s_idleThread.Start();
+                m_idleStop = new ManualResetEvent(false);
+                m_idleThread = new Thread(IdleLoop) { IsBackground = true, Name = "IMAP idle" };
+                m_idleThread.Start();
             }
         }
 
         public static void FinalizeIdleThread()
         {
             Thread thread;
-            lock (s_clients)
+            lock (m_clients)
             {
-                thread = s_idleThread;
-                s_idleThread = null;
+                thread = m_idleThread;
+                m_idleThread = null;
             }
 
             if (thread != null)
             {
-                s_idleStop.Set();
+                m_idleStop.Set();
                 thread.Join();
             }
         }
@@ -207,12 +207,12 @@ namespace Zaltavex.ExchangeMigratorLib.IMAP
         /// </summary>
         private static void IdleLoop()
         {
-            while (!s_idleStop.WaitOne(c_idleCheckMs))
+            while (!m_idleStop.WaitOne(c_idleCheckMs))
             {
                 IwImapClient[] clients;
-                lock (s_clients)
+                lock (m_clients)
                 {
-                    clients = s_clients.ToArray();
+                    clients = m_clients.ToArray();
                 }
 
                 foreach (var client in clients)
@@ -229,7 +229,7 @@ namespace Zaltavex.ExchangeMigratorLib.IMAP
 
             try
             {
-                if (m_client.IsConnected && DateTime.UtcNow - m_lastUse > s_noopAfter)
+                if (m_client.IsConnected && DateTime.UtcNow - m_lastUse > m_noopAfter)
                 {
                     m_client.NoOp();
                     m_lastUse = DateTime.UtcNow;

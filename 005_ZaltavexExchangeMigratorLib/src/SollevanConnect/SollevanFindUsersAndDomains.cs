@@ -38,7 +38,6 @@ namespace Zaltavex.ExchangeMigratorLib.SollevanConnect
                 if (m_selectedItems == null)
                 {
                     settings.FoundDomains.Clear();
-                    settings.IwPublicFolderList.Clear();
                 }
 
                 foreach (var domain in api.GetList("domains", "domains"))
@@ -76,6 +75,8 @@ namespace Zaltavex.ExchangeMigratorLib.SollevanConnect
                     AddItems(domainName, (string)domain["id"], Properties(domain), items.Where(IsSelected));
                 }
 
+                // The public folders are read whole by every search, so they replace the earlier list.
+                settings.IwPublicFolderList.Clear();
                 if (settings.PublicFoldersMigration != PublicFoldersMigrationType.None)
                 {
                     foreach (var entry in api.GetList("publicfolders", "publicfolders"))
@@ -85,7 +86,9 @@ namespace Zaltavex.ExchangeMigratorLib.SollevanConnect
                         {
                             settings.IwPublicFolderList[domainName] = new List<MigratedPublicFolder>();
                         }
-                        settings.IwPublicFolderList[domainName].Add(new MigratedPublicFolder((string)entry["name"], settings.PublicFoldersTargetDomain, (string)entry["path"], null, Properties(entry)));
+                        // GroupAll puts every public folder into one group's mailbox, the other modes give each its own group.
+                        string group = settings.PublicFoldersMigration == PublicFoldersMigrationType.GroupAll ? "public" : (string)entry["name"];
+                        settings.IwPublicFolderList[domainName].Add(new MigratedPublicFolder(group, settings.PublicFoldersTargetDomain, (string)entry["path"], null, Properties(entry)));
                     }
                 }
             }
