@@ -1,6 +1,7 @@
 # Stand-in for the Sollevan Connect admin API: HTTPS + JSON, sessions, serves sample-data.json (reread per request).
-import argparse, json, os, secrets, ssl, threading
-from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
+import argparse, json, os, secrets, threading
+from http.server import BaseHTTPRequestHandler
+from https_server import serve
 
 ARGS = None
 SESSIONS = set()
@@ -76,15 +77,7 @@ def main():
     p.add_argument("--key", required=True)
     p.add_argument("--pidfile")
     ARGS = p.parse_args()
-    ThreadingHTTPServer.request_queue_size = 64
-    server = ThreadingHTTPServer(("127.0.0.1", ARGS.port), Handler)
-    ctx = ssl.SSLContext(ssl.PROTOCOL_TLS_SERVER)
-    ctx.load_cert_chain(ARGS.cert, ARGS.key)
-    server.socket = ctx.wrap_socket(server.socket, server_side=True, do_handshake_on_connect=False)
-    if ARGS.pidfile:
-        with open(ARGS.pidfile, "w") as f:
-            f.write(str(os.getpid()))
-    server.serve_forever()
+    serve(Handler, ARGS.port, ARGS.cert, ARGS.key, ARGS.pidfile)
 
 
 if __name__ == "__main__":

@@ -1,7 +1,8 @@
 # Stand-in for the ZaltaVex admin API: HTTPS at /zaltavexapi/, XML iq protocol (admin:iq:rpc), state in a JSON file.
-import argparse, fnmatch, json, os, secrets, ssl, threading, time
+import argparse, fnmatch, json, os, secrets, threading, time
 import xml.etree.ElementTree as ET
-from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
+from http.server import BaseHTTPRequestHandler
+from https_server import serve
 from xml.sax.saxutils import escape
 
 ADMIN, ADMIN_PASS = "admin@target.test", "target-secret"
@@ -240,15 +241,7 @@ def main():
     ST["server"] = dict(ST.get("server", {}), C_Version="14.0", C_OS="Linux", C_System_Storage_Dir_MailPath=ARGS.mailpath,
                         C_GW_SuperUser="gwsuper@target.test", C_GW_SuperPass="gwsuper-secret")
     save()
-    ThreadingHTTPServer.request_queue_size = 64
-    server = ThreadingHTTPServer(("127.0.0.1", ARGS.port), Handler)
-    ctx = ssl.SSLContext(ssl.PROTOCOL_TLS_SERVER)
-    ctx.load_cert_chain(ARGS.cert, ARGS.key)
-    server.socket = ctx.wrap_socket(server.socket, server_side=True, do_handshake_on_connect=False)
-    if ARGS.pidfile:
-        with open(ARGS.pidfile, "w") as f:
-            f.write(str(os.getpid()))
-    server.serve_forever()
+    serve(Handler, ARGS.port, ARGS.cert, ARGS.key, ARGS.pidfile)
 
 
 if __name__ == "__main__":

@@ -12,12 +12,11 @@ namespace Zaltavex.GarviTra.Log
     {
         private static DateTime? m_runTime;
 
-        /// <summary>{0} is the time, {1} the log name; used for a rotated file.</summary>
-        public static string FileNameFormat { get; set; } = "{0:yyyy_MM_dd_HH_mm_ss}__{1}.txt";
+        public static string FileNameFormat { get; set; }
         public static Regex RgxLogFileName { get; set; }
-        public static string DateFileNameFormat { get; set; } = "{0:yyyy-MM-dd}.txt";
+        public static string DateFileNameFormat { get; set; }
         /// <summary>{0} is the run's start time, {1} the process id.</summary>
-        public static string DirectoryNameFormat { get; set; } = "{0:yyyyMMdd}@{0:HHmmss}#{1}";
+        public static string DirectoryNameFormat { get; set; }
 
         /// <summary>
         /// The run's log folder under baseDirectory. The run keeps one start time, so the folder

@@ -57,7 +57,7 @@ namespace Zaltavex.GarviTra.Log
             lock (m_lock)
             {
                 Directory.CreateDirectory(directory);
-                var fileLog = new FileLogTarget(Path.Combine(directory, fileName), this);
+                var fileLog = new FileLogTarget(Path.Combine(directory, fileName));
                 fileLog.Open();
                 if (m_memoryLog != null)
                 {
@@ -226,13 +226,11 @@ namespace Zaltavex.GarviTra.Log
         private class FileLogTarget : ILogTarget
         {
             private readonly string m_path;
-            private readonly Logger m_logger;
             private StreamWriter m_writer;
 
-            public FileLogTarget(string path, Logger logger)
+            public FileLogTarget(string path)
             {
                 m_path = path;
-                m_logger = logger;
             }
 
             public Stream GetStream()
@@ -248,12 +246,6 @@ namespace Zaltavex.GarviTra.Log
                 }
                 m_writer.Write(msg);
                 m_writer.Flush();
-                if (m_logger.Rotate && m_logger.RotateBySize > 0 && m_writer.BaseStream.Length > m_logger.RotateBySize)
-                {
-                    Close();
-                    File.Move(m_path, Path.Combine(Path.GetDirectoryName(m_path), string.Format(LogNamesRepository.FileNameFormat, DateTime.Now, Path.GetFileNameWithoutExtension(m_path))));
-                    Open();
-                }
             }
 
             public void Open()

@@ -31,10 +31,8 @@ namespace Zaltavex.ExchangeMigratorLib.Com
         /// </summary>
         public void SetProperty(string name, string value)
         {
-            Send("setaccountproperties", Element("accountemail", m_auth.Credential.Email) +
-                "<propertyvaluelist><item><apiproperty>" + Element("propname", name) + "</apiproperty>" +
-                "<propertyval><classname>tpropertystring</classname>" + Element("val", value) + "</propertyval>" +
-                "<propertyright>2</propertyright></item></propertyvaluelist>");
+            PropertyAccess.Instance.Initialize(m_auth.Sid, m_auth);
+            PropertyAccess.Instance.SetAccountProperty(name, "<classname>tpropertystring</classname>" + Element("val", value));
         }
 
         public List<string> GetDomains()
