@@ -58,6 +58,18 @@ namespace Zaltavex.ExchangeMigrator.Tests
         }
 
         [Fact]
+        public void IoTimeoutHasADefaultAndComesFromTheFile()
+        {
+            ReadInitFile();
+            TestEnvironment.NewJournal();
+            Assert.Equal(30000, m_settings.IoTimeout);
+
+            ReadInitFile("mig_io_timeout_seconds=45");
+            TestEnvironment.NewJournal();
+            Assert.Equal(45000, m_settings.IoTimeout);
+        }
+
+        [Fact]
         public void PasswordsFromTheFileAreStoredEncryptedAndReadBack()
         {
             ReadInitFile("sollevan_password=admin-secret", "iw_server_adminpassword=target secret=1");

@@ -43,6 +43,22 @@ namespace Zaltavex.ExchangeMigrator.Tests
             Assert.NotEqual("s3cret pass", MigratorSettings.Instance.Settings["sollevan_password"]);
         }
 
+        [Fact]
+        public void JournalSkipsAFailingCommandAndWritesTheRest()
+        {
+            string folder = TestEnvironment.NewJournal();
+            JournalOperator.Instance.AddUser("carol@example.com");
+            JournalOperator.Instance.AddSubscribed("carol@example.com", "Shared/news");
+            JournalOperator.Instance.AddSubscribed("carol@example.com", "Shared/news");
+            JournalOperator.Instance.AddUser("dave@sample.org");
+
+            TestEnvironment.OpenJournal(folder);
+
+            Assert.True(JournalOperator.Instance.UserExists("carol@example.com"));
+            Assert.True(JournalOperator.Instance.UserExists("dave@sample.org"));
+            Assert.Equal(new[] { "Shared/news" }, JournalOperator.Instance.GetAlreadySubscribed("carol@example.com"));
+        }
+
         [Theory]
         [InlineData(LogLevel.Error, 0)]
         [InlineData(LogLevel.High, 1)]

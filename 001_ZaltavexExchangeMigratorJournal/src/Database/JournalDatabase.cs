@@ -6,6 +6,7 @@ using System.Data;
 using System.Data.SQLite;
 using System.Diagnostics;
 using System.IO;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Zaltavex.ExchangeMigratorDefs.Enums;
 using Zaltavex.ExchangeMigratorJournal.Enums;
@@ -78,10 +79,10 @@ namespace Zaltavex.ExchangeMigratorJournal.Database
                     queueSize = m_nonQueryQueue.Count;
                 }
 
-                // The event is waited on only when nothing is pending. A Set that arrived while
-                // the previous batch was being written is still latched by the AutoResetEvent, so
-                // the wait then returns at once.
-                if (queueSize == 0)
+                // The event is waited on only when nothing is pending and Close has not been
+                // called. A Set that arrived while the previous batch was being written is still
+                // latched by the AutoResetEvent, so the wait then returns at once.
+                if (queueSize == 0 && Interlocked.Read(ref m_abort) == 0)
                 {
                     // Wait for incoming commands
                     m_queueEvent.WaitOne();
@@ -167,12 +168,16 @@ namespace Zaltavex.ExchangeMigratorJournal.Database
         private object ExecuteSingleQueryUnlocked(string query)
         {
             m_log.WriteLog(LogLevel.INFO, "Executing single query: " + query);
-            var command = m_connection.CreateCommand();
-            command.CommandText = query;
-            var reader = command.ExecuteReader();
-            if (reader != null && reader.Read())
+            using (var command = m_connection.CreateCommand())
             {
-                return reader.GetValue(0);
+                command.CommandText = query;
+                using (var reader = command.ExecuteReader())
+                {
+                    if (reader != null && reader.Read())
+                    {
+                        return reader.GetValue(0);
+                    }
+                }
             }
 
             return null;
@@ -202,15 +207,19 @@ namespace Zaltavex.ExchangeMigratorJournal.Database
             try
             {
                 m_log.WriteLog(LogLevel.INFO, "Executing query: " + query);
-                var command = m_connection.CreateCommand();
-                command.CommandText = query;
-                var reader = command.ExecuteReader();
-                if (reader != null)
+                using (var command = m_connection.CreateCommand())
                 {
-                    while (reader.Read())
+                    command.CommandText = query;
+                    using (var reader = command.ExecuteReader())
                     {
-                        var values = reader.GetValues();
-                        yield return values;
+                        if (reader != null)
+                        {
+                            while (reader.Read())
+                            {
+                                var values = reader.GetValues();
+                                yield return values;
+                            }
+                        }
                     }
                 }
             }
@@ -265,25 +274,44 @@ namespace Zaltavex.ExchangeMigratorJournal.Database
                 return;
 
             m_log.WriteLog(LogLevel.INFO, string.Format("Executing {0} non query commands in transaction", cmdQueue.Count));
-            var command = m_connection.CreateCommand();
-            command.Transaction = m_connection.BeginTransaction();
 
+            // The connection is shared with the readers and AddSetting, so the batch holds m_lock.
+            m_lock.EnterWriteLock();
             try
             {
-                while (cmdQueue.Count > 0)
+                var command = m_connection.CreateCommand();
+                command.Transaction = m_connection.BeginTransaction();
+
+                try
                 {
-                    command.CommandText = cmdQueue.Dequeue();
+                    while (cmdQueue.Count > 0)
+                    {
+                        command.CommandText = cmdQueue.Dequeue();
 
-                    m_log.WriteLog(LogLevel.INFO, command.CommandText);
+                        m_log.WriteLog(LogLevel.INFO, command.CommandText);
 
-                    command.ExecuteNonQuery();
+                        try
+                        {
+                            command.ExecuteNonQuery();
+                        }
+                        catch (Exception e)
+                        {
+                            // Only the failing command is undone, e.g. a second INSERT of a unique
+                            // key; the rest of the batch still runs and is committed.
+                            m_log.WriteLog(LogLevel.ERROR, "Failed to execute " + command.CommandText + ". Error: " + e.Message);
+                        }
+                    }
+                }
+                finally
+                {
+                    m_log.WriteLog(LogLevel.INFO, "Transaction commit");
+
+                    command.Transaction.Commit();
                 }
             }
             finally
             {
-                m_log.WriteLog(LogLevel.INFO, "Transaction commit");
-
-                command.Transaction.Commit();
+                m_lock.ExitWriteLock();
             }
         }
 
@@ -395,9 +423,9 @@ namespace Zaltavex.ExchangeMigratorJournal.Database
             if (string.IsNullOrEmpty(input))
                 return input;
 
-            // Doubled backslashes are collapsed first, so a stored backslash followed by 0 is not
+            // One pass over the backslash escapes, so a stored backslash followed by 0 is not
             // mistaken for an escaped NUL.
-            return input.Replace("\\\\", "\\").Replace("\\0", "\0").Replace("''", "'");
+            return Regex.Replace(input, @"\\([\\0])", match => match.Groups[1].Value == "0" ? "\0" : "\\").Replace("''", "'");
         }
 
         #endregion

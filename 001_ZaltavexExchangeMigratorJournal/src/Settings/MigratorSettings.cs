@@ -253,6 +253,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Settings
             { SettingsKeys.IgnoreFolderHierarchySyncState,  StrFalse },
             { SettingsKeys.SkipFolderPermissions,           StrFalse },
             { SettingsKeys.TargetRefreshDirectoryCache,     StrTrue },
+            { SettingsKeys.IoTimeoutSeconds,                "30" },
             { SettingsKeys.MigrationScope,                  $"{(int)ExchangeMigratorDefs.Enums.MigrationScope.ScopeAccount}" },
             { SettingsKeys.MigrateExchangeInboxRules,       StrFalse },
             { SettingsKeys.Office365Tenant,                 string.Empty },
@@ -1025,7 +1026,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Settings
                 return;
             }
 
-            using (var fileStream = new FileStream(filePath, FileMode.Open))
+            using (var fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read))
             {
                 var streamReader = new StreamReader(fileStream);
 
