@@ -149,8 +149,8 @@ namespace Zaltavex.ExchangeMigratorDefs.Utils
         #region Private methods
 
         /// <summary>
-        /// Runs on a worker thread when DoOperation ends; EndInvoke rethrows any exception
-        /// DoOperation threw, in which case no completion event is posted.
+        /// Runs on a worker thread when DoOperation ends; an exception that DoOperation threw, which
+        /// EndInvoke rethrows, is added to the errors of the completion event.
         /// </summary>
         protected void AsyncOperationCallback(IAsyncResult asyncResult)
         {
@@ -159,7 +159,14 @@ namespace Zaltavex.ExchangeMigratorDefs.Utils
                 //Obtain caller
                 AsyncOperationDelegate caller = (AsyncOperationDelegate)((AsyncResult)asyncResult).AsyncDelegate;
                 //Finish their operation
-                caller.EndInvoke(asyncResult);
+                try
+                {
+                    caller.EndInvoke(asyncResult);
+                }
+                catch (Exception e)
+                {
+                    m_errors.Add(e.Message);
+                }
 
                 // Cancelled is always false here; only the error list tells success from failure.
                 AsyncOperationCompletedEventArgs args = new AsyncOperationCompletedEventArgs(m_errors, false);

@@ -25,9 +25,9 @@ namespace Zaltavex.ExchangeMigratorDefs.Items.ZaltaVex
     }
 
     /// <summary>
-    /// Bytes from 33 to 127 are kept as they are. All other bytes, including the space and UTF-8
-    /// multibyte bytes, become "%" plus hex with no padding, so byte 9 is written as "%9" rather
-    /// than "%09".
+    /// Bytes from 33 to 127 are kept as they are, except the reserved "%", ampersand and "=".
+    /// All other bytes, including the space and UTF-8 multibyte bytes, become "%" plus hex with
+    /// no padding, so byte 9 is written as "%9" rather than "%09".
     /// </summary>
     public static string Encode(string str)
     {
@@ -36,7 +36,7 @@ namespace Zaltavex.ExchangeMigratorDefs.Items.ZaltaVex
       byte[] byStr = System.Text.Encoding.UTF8.GetBytes(str);
       foreach (byte b in byStr)
       {
-        if ((b > 32) && (b < 128))
+        if ((b > 32) && (b < 128) && (b != '%') && (b != '&') && (b != '='))
           sb.Append(System.Convert.ToChar(b));
         else
         {
