@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 using Zaltavex.ExchangeMigratorConsole.Gui.Forms;
@@ -57,6 +59,34 @@ namespace Zaltavex.ExchangeMigrator.Tests
             TestEnvironment.UseStandIns();
             var error = Assert.ThrowsAny<Exception>(() => new Authentication(TestEnvironment.TargetAdmin, "wrong", "127.0.0.1", "4041"));
             Assert.Contains("401", error.Message);
+        }
+
+        [Fact]
+        public void EachLoginKeepsItsOwnHost()
+        {
+            var auth = new Authentication(TestEnvironment.TargetAdmin, TestEnvironment.TargetPassword, "127.0.0.1", "4041");
+            Assert.ThrowsAny<Exception>(() => new Authentication(TestEnvironment.TargetAdmin, TestEnvironment.TargetPassword, "127.0.0.1", "4049"));
+
+            PropertyAccess.Instance.Initialize(auth.Sid, auth);
+            Assert.Equal("14.0", PropertyAccess.Instance.GetAccountProperties(new List<string> { "C_Version" }, "val")["C_Version"]);
+        }
+
+        [Fact]
+        public void RuleIdsAreReadBatchAfterBatchToTheLast()
+        {
+            var auth = new Authentication(TestEnvironment.TargetAdmin, TestEnvironment.TargetPassword, "127.0.0.1", "4041");
+            PropertyAccess.Instance.Initialize(auth.Sid, auth);
+            var before = new List<string>();
+            PropertyAccess.Instance.GetRuleIds(ref before);
+            for (int i = 0; i < 40; i++)
+            {
+                Assert.True(PropertyAccess.Instance.AddRule($"<title>Rule {i}</title>"));
+            }
+
+            var ids = new List<string>();
+            PropertyAccess.Instance.GetRuleIds(ref ids);
+
+            Assert.Equal(before.Count + 40, ids.Distinct().Count());
         }
     }
 }

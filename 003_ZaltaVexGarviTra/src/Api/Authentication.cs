@@ -13,7 +13,7 @@ namespace Zaltavex.GarviTra.Api
     {
         private String m_AuthenticationId;
 
-        public static string Url { get; private set; }
+        public string Url { get; private set; }
         public string Sid { get; private set; }
         public Credential Credential { get; set; }
         public bool IsAuthorized { get; private set; }
@@ -94,13 +94,15 @@ namespace Zaltavex.GarviTra.Api
             Stream requestStream = DataPOST.GetRequestStream();
             requestStream.Write(reqBytes, 0, reqBytes.Length);
             requestStream.Close();
-            HttpWebResponse myHttpWebResponse = (HttpWebResponse)DataPOST.GetResponse();
+            using (HttpWebResponse myHttpWebResponse = (HttpWebResponse)DataPOST.GetResponse())
             if (myHttpWebResponse.StatusCode == HttpStatusCode.OK)
             {
               try
               {
-                  String responseString = new StreamReader(myHttpWebResponse.GetResponseStream()).ReadToEnd();
-                  responseXml.LoadXml(responseString);
+                  using (var reader = new StreamReader(myHttpWebResponse.GetResponseStream()))
+                  {
+                      responseXml.LoadXml(reader.ReadToEnd());
+                  }
               }
               catch
               {

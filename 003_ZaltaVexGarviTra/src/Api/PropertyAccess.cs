@@ -73,7 +73,7 @@ namespace Zaltavex.GarviTra.Api
             nsmgr.AddNamespace("zaltavex", "admin:iq:rpc");
             string classname = resultXml.SelectSingleNode("//zaltavex:classname", nsmgr)?.InnerText;
                 
-            if (classname.ToLower() == "tpropertystringlist")
+            if (classname?.ToLower() == "tpropertystringlist")
             {
                string value1 = string.Empty;
                resultXml.LoadXml(resultXml.SelectSingleNode("//zaltavex:val", nsmgr).OuterXml);
@@ -191,7 +191,7 @@ namespace Zaltavex.GarviTra.Api
                 values.Add(nodes[i].InnerText);
             }
 
-            if (values.Count == countInBatch)
+            if (nodes.Count == countInBatch)
             {
                 GetRuleIds(ref values, values.Count, countInBatch + values.Count);
             }

@@ -55,8 +55,8 @@ namespace Zaltavex.GarviTra.Images
         {
             string name = @"Zaltavex.ExchangeMigratorConsole.Resources.allicons.png";
             Bitmap retImage = null;
-            Image backgroudImage = ImageHelper.GetImageFromResources(name);   
-
+            // The sheet is a resource of the assembly that calls GetIcon, not of this library.
+            using (Image backgroudImage = ImageHelper.GetImageFromResources(name, Assembly.GetCallingAssembly()))
             if(backgroudImage!=null)
             {
                 retImage = new Bitmap(80, 40, PixelFormat.Format32bppArgb);
@@ -68,17 +68,21 @@ namespace Zaltavex.GarviTra.Images
             return retImage;
         }
 
-        public static System.Drawing.Image GetImageFromResources(string imageName)
+        public static System.Drawing.Image GetImageFromResources(string imageName, Assembly myAssembly = null)
         {            
             System.Drawing.Image retVal = null;
-            System.Reflection.Assembly myAssembly = System.Reflection.Assembly.GetCallingAssembly();
+            myAssembly = myAssembly ?? System.Reflection.Assembly.GetCallingAssembly();
             if ( myAssembly != null )
             {                
                 System.IO.Stream myStream = null;
                 myStream = myAssembly.GetManifestResourceStream(imageName);
                 if ( myStream != null)
                 {
-                    retVal = new Bitmap(myStream);
+                    // A copy, because a bitmap read from a stream needs that stream as long as it lives.
+                    using (var streamImage = new Bitmap(myStream))
+                    {
+                        retVal = new Bitmap(streamImage);
+                    }
                     myStream.Dispose();
                 }
             }
