@@ -106,6 +106,7 @@ namespace Microsoft.Exchange.WebServices.Data
             {
                 throw new InvalidOperationException("EndDate is earlier than StartDate.");
             }
+            Recurrence?.Validate();
         }
 
         internal override Item Copy(ExchangeService service)
@@ -146,8 +147,9 @@ namespace Microsoft.Exchange.WebServices.Data
     }
 
     /// <summary>
-    /// A pattern repeats from StartDate: every day, every week, every month or every year on
-    /// StartDate's day, or on the n-th weekday of every month or of StartDate's month every year.
+    /// A pattern repeats from StartDate: every day, every week on its weekdays, every month on its
+    /// day of month, every year on its month and day, or on the n-th weekday of every month or of
+    /// its month every year. A pattern without its weekdays, day or month is refused on save.
     /// </summary>
     public abstract class Recurrence
     {
@@ -173,6 +175,20 @@ namespace Microsoft.Exchange.WebServices.Data
 
         internal abstract DateTime Candidate(DateTime start, int i);
 
+        internal virtual void Validate()
+        {
+        }
+
+        private static void Require(bool valid, string property)
+        {
+            if (!valid)
+            {
+                throw new InvalidOperationException($"The recurrence pattern's {property} property must be specified.");
+            }
+        }
+
+        private static DateTime DayIn(int year, int month, int day) => new DateTime(year, month, Math.Min(day, DateTime.DaysInMonth(year, month)));
+
         internal Recurrence Copy() => (Recurrence)MemberwiseClone();
 
         private static DateTime NthWeekday(DateTime inMonth, DayOfTheWeek day, DayOfTheWeekIndex index)
@@ -188,17 +204,36 @@ namespace Microsoft.Exchange.WebServices.Data
 
         public sealed class WeeklyPattern : Recurrence
         {
-            internal override DateTime Candidate(DateTime start, int i) => start.AddDays(7 * i);
+            public List<DayOfTheWeek> DaysOfTheWeek { get; } = new List<DayOfTheWeek>();
+
+            // Days on none of the weekdays come out before the start, so they are skipped.
+            internal override DateTime Candidate(DateTime start, int i) =>
+                DaysOfTheWeek.Contains((DayOfTheWeek)start.AddDays(i).DayOfWeek) ? start.AddDays(i) : DateTime.MinValue;
+
+            internal override void Validate() => Require(DaysOfTheWeek.Count > 0, nameof(DaysOfTheWeek));
         }
 
         public sealed class MonthlyPattern : Recurrence
         {
-            internal override DateTime Candidate(DateTime start, int i) => start.AddMonths(i);
+            public int DayOfMonth { get; set; }
+
+            internal override DateTime Candidate(DateTime start, int i) => DayIn(start.AddMonths(i).Year, start.AddMonths(i).Month, DayOfMonth);
+
+            internal override void Validate() => Require(DayOfMonth >= 1 && DayOfMonth <= 31, nameof(DayOfMonth));
         }
 
         public sealed class YearlyPattern : Recurrence
         {
-            internal override DateTime Candidate(DateTime start, int i) => start.AddYears(i);
+            public Month Month { get; set; }
+            public int DayOfMonth { get; set; }
+
+            internal override DateTime Candidate(DateTime start, int i) => DayIn(start.Year + i, (int)Month, DayOfMonth);
+
+            internal override void Validate()
+            {
+                Require((int)Month >= 1 && (int)Month <= 12, nameof(Month));
+                Require(DayOfMonth >= 1 && DayOfMonth <= 31, nameof(DayOfMonth));
+            }
         }
 
         public sealed class RelativeMonthlyPattern : Recurrence
@@ -213,8 +248,11 @@ namespace Microsoft.Exchange.WebServices.Data
         {
             public DayOfTheWeek DayOfTheWeek { get; set; }
             public DayOfTheWeekIndex DayOfTheWeekIndex { get; set; }
+            public Month Month { get; set; }
 
-            internal override DateTime Candidate(DateTime start, int i) => NthWeekday(start.AddYears(i), DayOfTheWeek, DayOfTheWeekIndex);
+            internal override DateTime Candidate(DateTime start, int i) => NthWeekday(new DateTime(start.Year + i, (int)Month, 1), DayOfTheWeek, DayOfTheWeekIndex);
+
+            internal override void Validate() => Require((int)Month >= 1 && (int)Month <= 12, nameof(Month));
         }
     }
 }

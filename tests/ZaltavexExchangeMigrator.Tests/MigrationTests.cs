@@ -144,6 +144,22 @@ namespace Zaltavex.ExchangeMigrator.Tests
         }
 
         [Fact]
+        public void AbortAnsweredNoKeepsTheRunOnThePage()
+        {
+            Select("dave@sample.org");
+            System.IO.Directory.CreateDirectory(AppCore.LogsDir);
+            var page = TestEnvironment.ShowPage(new PageMigration());
+            TestEnvironment.AnswerDialogs<Zaltavex.ExchangeMigratorConsole.Gui.Forms.FormAskQuestion>(DialogResult.No);
+
+            Assert.False(page.Next());
+
+            var log = TestEnvironment.Find<RichTextBox>(page, "tbMainLog");
+            TestEnvironment.PumpUntil(() => log.Text.Contains("Migration finished"), 120);
+            Assert.True(page.Next());
+            page.FindForm().Dispose();
+        }
+
+        [Fact]
         public void SecondRunCopiesNothing()
         {
             Select("dave@sample.org");

@@ -53,6 +53,25 @@ namespace Zaltavex.ExchangeMigrator.Tests
             }
         }
 
+        [Fact]
+        public void DeletedAppointmentsLeaveTheList()
+        {
+            using (var dialog = OpenDialog())
+            {
+                var list = TestEnvironment.Find<CheckedListBox>(dialog, "chlbSelectedAppointments");
+                TestEnvironment.Find<Button>(dialog, "btnAppointment").PerformClick();
+                TestEnvironment.Find<Button>(dialog, "btnLoadAppointments").PerformClick();
+                int count = list.Items.Count;
+                list.SetItemChecked(count - 1, true);
+
+                TestEnvironment.Find<Button>(dialog, "btnDeleteSelectedAppointments").PerformClick();
+                TestEnvironment.Find<Button>(dialog, "btnDeleteSelectedAppointments").PerformClick();
+
+                Assert.Equal(count - 1, list.Items.Count);
+                Assert.Empty(list.CheckedItems);
+            }
+        }
+
         [Theory]
         [InlineData(0, "Single")]
         [InlineData(1, "RecurringMaster")]

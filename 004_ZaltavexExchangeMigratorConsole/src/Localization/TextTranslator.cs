@@ -62,12 +62,11 @@ namespace Zaltavex.ExchangeMigratorConsole.Localization
                 xDoc.XmlResolver = null;
                 xDoc.Load(fullPath);
                 XmlNodeList nodeCount = xDoc.ChildNodes;
-                // Only the document's first child node is read, so entries load only when that
-                // node is the root element. Each entry uses its first attribute as the key and its
-                // inner text as the value.
+                // The entries are the root element's children, after any XML declaration. Each
+                // entry uses its first attribute as the key and its inner text as the value.
                 if (nodeCount != null && nodeCount.Count > 0 && nodeCount[0].ChildNodes != null)
                 {
-                    foreach (XmlNode x in xDoc.ChildNodes[0].ChildNodes)
+                    foreach (XmlNode x in xDoc.DocumentElement.ChildNodes)
                     {
                         XmlAttributeCollection xAttrColl = x.Attributes;
                         if (xAttrColl != null && xAttrColl.Count > 0)

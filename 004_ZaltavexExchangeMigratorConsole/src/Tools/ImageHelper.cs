@@ -38,6 +38,9 @@ namespace Zaltavex.ExchangeMigratorConsole.Tools
             m_icons.Add("review", GetIcon(fullBitmap, 9, 1));
             m_icons.Add("migration", GetIcon(fullBitmap, 3, 3));
             m_icons.Add("summary", GetIcon(fullBitmap, 3, 6));
+            // The tiles are copies, so the sheet and its stream are no longer needed.
+            fullBitmap.Dispose();
+            manifestResource.Dispose();
         }
 
         /// <summary>

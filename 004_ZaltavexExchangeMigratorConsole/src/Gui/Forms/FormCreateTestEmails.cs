@@ -177,16 +177,28 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms
 						app.Recurrence = new Microsoft.Exchange.WebServices.Data.Recurrence.DailyPattern();
 						break;
 
+					// The weekly, monthly and yearly patterns repeat on the appointment's own
+					// weekday, day of month and month.
 					case 2:
-						app.Recurrence = new Microsoft.Exchange.WebServices.Data.Recurrence.WeeklyPattern();
+						app.Recurrence = new Microsoft.Exchange.WebServices.Data.Recurrence.WeeklyPattern()
+						{
+							DaysOfTheWeek = { (Microsoft.Exchange.WebServices.Data.DayOfTheWeek)app.Start.DayOfWeek }
+						};
 						break;
 
 					case 3:
-						app.Recurrence = new Microsoft.Exchange.WebServices.Data.Recurrence.MonthlyPattern();
+						app.Recurrence = new Microsoft.Exchange.WebServices.Data.Recurrence.MonthlyPattern()
+						{
+							DayOfMonth = app.Start.Day
+						};
 						break;
 
 					case 4:
-						app.Recurrence = new Microsoft.Exchange.WebServices.Data.Recurrence.YearlyPattern();
+						app.Recurrence = new Microsoft.Exchange.WebServices.Data.Recurrence.YearlyPattern()
+						{
+							Month = (Month)app.Start.Month,
+							DayOfMonth = app.Start.Day
+						};
 						break;
 
 					case 5:
@@ -202,7 +214,8 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms
 						app.Recurrence = new Microsoft.Exchange.WebServices.Data.Recurrence.RelativeYearlyPattern()
 						{
 							DayOfTheWeek = Microsoft.Exchange.WebServices.Data.DayOfTheWeek.Tuesday,
-							DayOfTheWeekIndex = DayOfTheWeekIndex.Second
+							DayOfTheWeekIndex = DayOfTheWeekIndex.Second,
+							Month = (Month)app.Start.Month
 						};
 						break;
 				}
@@ -238,30 +251,47 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms
 		{
 			// Index i addresses m_appointmentList because BtnLoadAppointments_Click fills it and
 			// the list box in the same order.
-			for (int i = 0; i < chlbSelectedAppointments.Items.Count; i++)
+			try
 			{
-				if (chlbSelectedAppointments.GetItemChecked(i))
+				for (int i = 0; i < chlbSelectedAppointments.Items.Count; i++)
 				{
-					var app = Appointment.Bind(m_service, m_appointmentList[i]);
-					// HardDelete removes the item permanently rather than moving it to Deleted
-					// Items.
-					app.Delete(DeleteMode.HardDelete);
+					if (chlbSelectedAppointments.GetItemChecked(i))
+					{
+						var app = Appointment.Bind(m_service, m_appointmentList[i]);
+						// HardDelete removes the item permanently rather than moving it to Deleted
+						// Items.
+						app.Delete(DeleteMode.HardDelete);
+					}
 				}
 			}
+			catch (Exception ex)
+			{
+				MessageBox.Show(ex.Message, "Failed to delete appointments");
+			}
+
+			// The list is loaded again, so deleted appointments leave it.
+			BtnLoadAppointments_Click(sender, e);
 		}
 
 		private void BtnModifySelectedAppointments_Click(object sender, EventArgs e)
 		{
-			for (int i = 0; i < chlbSelectedAppointments.Items.Count; i++)
+			try
 			{
-				if (chlbSelectedAppointments.GetItemChecked(i))
+				for (int i = 0; i < chlbSelectedAppointments.Items.Count; i++)
 				{
-					var app = Appointment.Bind(m_service, m_appointmentList[i]);
-					// Each call appends another "M". AlwaysOverwrite replaces any server-side
-					// changes.
-					app.Subject += "M";
-					app.Update(ConflictResolutionMode.AlwaysOverwrite);
+					if (chlbSelectedAppointments.GetItemChecked(i))
+					{
+						var app = Appointment.Bind(m_service, m_appointmentList[i]);
+						// Each call appends another "M". AlwaysOverwrite replaces any server-side
+						// changes.
+						app.Subject += "M";
+						app.Update(ConflictResolutionMode.AlwaysOverwrite);
+					}
 				}
+			}
+			catch (Exception ex)
+			{
+				MessageBox.Show(ex.Message, "Failed to modify appointments");
 			}
 		}
 
@@ -320,7 +350,14 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms
 			if (btnAppointment.Enabled)
 			{
 				tvFolderTree.Nodes.Clear();
-				ListFolders(Folder.Bind(m_service, WellKnownFolderName.MsgFolderRoot), tvFolderTree.Nodes);
+				try
+				{
+					ListFolders(Folder.Bind(m_service, WellKnownFolderName.MsgFolderRoot), tvFolderTree.Nodes);
+				}
+				catch (Exception ex)
+				{
+					MessageBox.Show(ex.Message, "Failed to list folders");
+				}
 				tvFolderTree.ExpandAll();
 			}
 		}
@@ -450,6 +487,7 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms
 			try
 			{
 				(tvFolderTree.SelectedNode.Tag as Folder).Delete(DeleteMode.HardDelete);
+				tvFolderTree.SelectedNode.Remove();
 			}
 			catch (Exception ex)
 			{

@@ -64,6 +64,8 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms
 						if (!movePage)
 							InstallCurrentPage();
 					}
+					else
+						movePage = false;
 				} while (movePage == true);
 			}
 		}

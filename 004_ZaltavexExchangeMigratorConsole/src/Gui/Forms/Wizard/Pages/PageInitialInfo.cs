@@ -23,6 +23,7 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
     {
         private bool m_isInitialized = false;
         private JournalManagerAsync m_journalManagerAsync;
+        private readonly ToolTip m_toolTip = new ToolTip();
         [DllImport("user32.dll")]
         public static extern int SendMessage(IntPtr hWnd, uint Msg, int wParam, int lParam);
 
@@ -109,7 +110,7 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
             var result = Directory.Exists(tb.Text);
             if (!result)
             {
-                new ToolTip().Show("Specified directory doesn't exist", tb, 5000);
+                m_toolTip.Show("Specified directory doesn't exist", tb, 5000);
             }
             tb.BackColor = result ? System.Drawing.SystemColors.Window : System.Drawing.Color.LightPink;
             return result;

@@ -23,6 +23,7 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
 		private bool m_migrationFinished = false;
 		private bool m_pageInstalled = false;
 		private int m_canInitThreads = 1;
+		private Task m_initThreadsTask = Task.CompletedTask;
 
 		private IContainer components = null;
 		private TableLayoutPanel tableLayoutPanel1;
@@ -52,10 +53,10 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
 		private Task InitThreads(int delayMs)
 		{
 			// Only one thread adjustment may be pending at a time; the flag goes from 1 to 0 here
-			// and back to 1 after DoInitThreads.
+			// and back to 1 after DoInitThreads. A call while one is pending gets that one.
 			if (Interlocked.CompareExchange(ref m_canInitThreads, 0, 1) == 1)
 			{
-				return Task.Delay(delayMs).ContinueWith((task) =>
+				return m_initThreadsTask = Task.Delay(delayMs).ContinueWith((task) =>
 				{
 					DoInitThreads();
 					Interlocked.Increment(ref m_canInitThreads);
@@ -63,7 +64,7 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
 			}
 			else
 			{
-				return new Task(() => { });
+				return m_initThreadsTask;
 			}
 		}
 
@@ -193,11 +194,10 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
 				return true;
 			}
 
-			m_pageInstalled = false;
-
 			// A finished migration moves on without the abort question.
 			if (m_migrationFinished == true)
 			{
+				m_pageInstalled = false;
 				MigratorCore.Reset();
 
 				return true;
@@ -211,9 +211,15 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
 				}
 			}
 
-			foreach (MigratorCore mc in m_migratorCoreList)
+			// The page shows the run's messages until the abort is confirmed.
+			m_pageInstalled = false;
+
+			lock (m_migratorCoreList)
 			{
-				mc.Abort();
+				foreach (MigratorCore mc in m_migratorCoreList)
+				{
+					mc.Abort();
+				}
 			}
 
 			MigratorCore.Reset();

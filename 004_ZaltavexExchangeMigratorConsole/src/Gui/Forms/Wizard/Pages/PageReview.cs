@@ -111,14 +111,14 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
                                                                  0,
                                                                  DateTimeKind.Utc);
             // The end day is included whole. The eighth argument is milliseconds, so a picked day
-            // D becomes D 23:59:59.059 UTC. The picker's time of day is dropped in both bounds.
+            // D becomes D 23:59:59.999 UTC. The picker's time of day is dropped in both bounds.
             MigratorSettings.Instance.MigrateTo = new DateTime(DtMigrateTo.Value.Year,
                                                                DtMigrateTo.Value.Month,
                                                                DtMigrateTo.Value.Day,
                                                                23,
                                                                59,
                                                                59,
-                                                               59,
+                                                               999,
                                                                DateTimeKind.Utc);
 
             MigratorSettings.Instance.MigrateFailedItemsOnceAgain = ChbMigrateFailedItemsOnceAgain.Checked;
@@ -245,8 +245,8 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
         public bool AlternativeNextAction()
         {
             // Shows the test e-mail dialog modally and always reports success.
-            FormCreateTestEmails ctForm = new FormCreateTestEmails();
-            ctForm.ShowDialog();
+            using (FormCreateTestEmails ctForm = new FormCreateTestEmails())
+                ctForm.ShowDialog();
 
             return true;
         }

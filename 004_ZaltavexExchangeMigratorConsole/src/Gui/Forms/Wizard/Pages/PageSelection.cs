@@ -236,12 +236,8 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
                 new KeyValuePair<string, string>(@"%", @"[%]")
             };
 
-            foreach (KeyValuePair<string, string> pattern in patterns)
-            {
-                str = str.Replace(pattern.Key, pattern.Value);
-            }
-
-            return str;
+            // One pass over the characters, so a replacement is never escaped again.
+            return string.Concat(str.Select(c => patterns.Find(pattern => pattern.Key == c.ToString()).Value ?? c.ToString()));
         }
 
         /// <summary>
