@@ -21,8 +21,8 @@ namespace Zaltavex.ExchangeMigratorConsole
             if (!String.IsNullOrEmpty(MigratorSettings.Instance.ExportUserPasswordOrig) || !String.IsNullOrEmpty(MigratorSettings.Instance.ExportAdminPasswordOrig))
             {
 
-                LoginCredentials credent = MigratorSettings.Instance.GetZaltaVexSourceLoginCredentials();
-                var api = new ZaltaVexApi(credent);
+                LoginCredentials credentials = MigratorSettings.Instance.GetZaltaVexSourceLoginCredentials();
+                var api = new ZaltaVexApi(credentials);
                 if (!String.IsNullOrEmpty(MigratorSettings.Instance.ExportUserPasswordOrig))
                 {
                     api.SetProperty("C_Accounts_Policies_Pass_DenyExport", MigratorSettings.Instance.ExportUserPasswordOrig);
@@ -104,7 +104,7 @@ namespace Zaltavex.ExchangeMigratorConsole
                     // The handlers are hooked only after StartApplication succeeds. Earlier
                     // failures land in the catch block instead.
                     Application.ApplicationExit += OnApplicationExit;
-                    Application.ThreadException += OnThreadUnhandedException;
+                    Application.ThreadException += OnThreadUnhandledException;
                     AppDomain.CurrentDomain.UnhandledException += OnUnhandledException;
 
                     mainForm = new FormWizardMain();
@@ -153,7 +153,7 @@ namespace Zaltavex.ExchangeMigratorConsole
             ReportUnhandledException(e.ExceptionObject);
         }
 
-        private static void OnThreadUnhandedException(object sender, System.Threading.ThreadExceptionEventArgs e)
+        private static void OnThreadUnhandledException(object sender, System.Threading.ThreadExceptionEventArgs e)
         {
             ReportUnhandledException(e.Exception);
         }
@@ -169,12 +169,12 @@ namespace Zaltavex.ExchangeMigratorConsole
 
         private static bool GetGuardingMutex()
         {
-            bool tempRes;
-            // With initiallyOwned set to true, tempRes is true only when this call created the
+            bool createdNew;
+            // With initiallyOwned set to true, createdNew is true only when this call created the
             // mutex, so the creator holds it for the whole run.
-            m_guardingMutex = new Mutex(true, @"ZaltavexExchangeMigratorGuardingMutex", out tempRes);
+            m_guardingMutex = new Mutex(true, @"ZaltavexExchangeMigratorGuardingMutex", out createdNew);
             GC.KeepAlive(m_guardingMutex);
-            return tempRes && NamedMutexStandIn.Acquire(@"ZaltavexExchangeMigratorGuardingMutex");
+            return createdNew && NamedMutexStandIn.Acquire(@"ZaltavexExchangeMigratorGuardingMutex");
         }
         /// <summary>
         /// ExceptionObject need not be an Exception. Only real exceptions contribute a stack trace.
