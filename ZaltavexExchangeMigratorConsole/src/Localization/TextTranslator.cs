@@ -29,14 +29,14 @@ namespace Zaltavex.ExchangeMigratorConsole.Localization
             get { return m_isInitialized; }
         }
 
-        public void Initialize(Stream fullPath)
+        public void Initialize(Stream stream)
         {
             // The flag is set before parsing, so after a failed load later calls do not retry, and
             // every lookup returns the "ERR: " text.
             if (!m_isInitialized)
             {
                 m_isInitialized = true;
-                InitializeTextDecoder(fullPath);
+                InitializeTextDecoder(stream);
             }
         }
 
@@ -53,26 +53,26 @@ namespace Zaltavex.ExchangeMigratorConsole.Localization
             return ret;
         }
 
-        private void InitializeTextDecoder(Stream fullPath)
+        private void InitializeTextDecoder(Stream stream)
         {
             try
             {
                 var xDoc = new XmlDocument();
                 // With no resolver, no external DTDs or entities are fetched while loading.
                 xDoc.XmlResolver = null;
-                xDoc.Load(fullPath);
-                XmlNodeList nodeCount = xDoc.ChildNodes;
+                xDoc.Load(stream);
+                XmlNodeList childNodes = xDoc.ChildNodes;
                 // The entries are the root element's children, after any XML declaration. Each
                 // entry uses its first attribute as the key and its inner text as the value.
-                if (nodeCount != null && nodeCount.Count > 0 && nodeCount[0].ChildNodes != null)
+                if (childNodes != null && childNodes.Count > 0 && childNodes[0].ChildNodes != null)
                 {
-                    foreach (XmlNode x in xDoc.DocumentElement.ChildNodes)
+                    foreach (XmlNode node in xDoc.DocumentElement.ChildNodes)
                     {
-                        XmlAttributeCollection xAttrColl = x.Attributes;
-                        if (xAttrColl != null && xAttrColl.Count > 0)
+                        XmlAttributeCollection attributes = node.Attributes;
+                        if (attributes != null && attributes.Count > 0)
                         {
-                            string key = xAttrColl[0].InnerText;
-                            string text = x.InnerText;
+                            string key = attributes[0].InnerText;
+                            string text = node.InnerText;
 
                             // A duplicate key makes Add throw, which is reported as a corrupted
                             // file.
