@@ -80,8 +80,8 @@ namespace Zaltavex.ExchangeMigratorConsole.Tools
             // order whatever the source format is.
             Bitmap newBitmap = new Bitmap(original.Width, original.Height);
             //very important otherwise FORMAT.lock("cant convert bitmarp cause pixel format missmatch");
-            BitmapData bitmapData1 = original.LockBits(new Rectangle(0, 0, original.Width, original.Height), ImageLockMode.ReadOnly, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
-            BitmapData bitmapData2 = newBitmap.LockBits(new Rectangle(0, 0, original.Width, original.Height), ImageLockMode.WriteOnly, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+            BitmapData originalData = original.LockBits(new Rectangle(0, 0, original.Width, original.Height), ImageLockMode.ReadOnly, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+            BitmapData greyData = newBitmap.LockBits(new Rectangle(0, 0, original.Width, original.Height), ImageLockMode.WriteOnly, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
             //bytes per pixel
             int pixSize = 4;
             unsafe
@@ -89,10 +89,10 @@ namespace Zaltavex.ExchangeMigratorConsole.Tools
                 for (int y = 0; y < original.Height; y++)
                 {
                     //copy row – scans – iterate
-                    byte* row = (byte*)bitmapData1.Scan0 + (y * bitmapData1.Stride);
+                    byte* row = (byte*)originalData.Scan0 + (y * originalData.Stride);
                     // Each row is addressed through its own bitmap's Stride, not through width *
                     // 4.
-                    byte* destrow = (byte*)bitmapData2.Scan0 + (y * bitmapData2.Stride);
+                    byte* destrow = (byte*)greyData.Scan0 + (y * greyData.Stride);
                     for (int x = 0; x < original.Width; x++)
                     {
                         //copy colum
@@ -103,8 +103,8 @@ namespace Zaltavex.ExchangeMigratorConsole.Tools
                         destrow[x * pixSize + 3] = row[x * pixSize + 3];
                     }
                 }
-                newBitmap.UnlockBits(bitmapData2);
-                original.UnlockBits(bitmapData1);
+                newBitmap.UnlockBits(greyData);
+                original.UnlockBits(originalData);
             }
             return newBitmap;
         }

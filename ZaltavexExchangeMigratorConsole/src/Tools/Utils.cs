@@ -79,7 +79,6 @@ namespace Zaltavex.ExchangeMigratorConsole.Tools
         public static bool CheckPathChars(string path, bool fullPath, List<char> additionalChars)
         {
             bool ret = true;
-            string itPath = path;
 
             var chars = Path.GetInvalidFileNameChars();
             var charsLikeList = new List<char>(chars);
@@ -106,16 +105,16 @@ namespace Zaltavex.ExchangeMigratorConsole.Tools
                     charsLikeList.Remove('\\');
                 }
             }
-            foreach (char urng in charsLikeList)
+            foreach (char invalidChar in charsLikeList)
             {
-                if (itPath.Contains(urng))
+                if (path.Contains(invalidChar))
                 {
                     ret = false;
                     break;
                 }
             }
 
-            if (itPath.Contains(@".."))
+            if (path.Contains(@".."))
             {
                 ret = false;
             }
@@ -126,10 +125,10 @@ namespace Zaltavex.ExchangeMigratorConsole.Tools
         public static bool VerifyTextBox(TextBox textBox)
         {
             // A whitespace-only text counts as filled.
-            var strRet = !string.IsNullOrEmpty(textBox.Text);
-            textBox.BackColor = strRet ? System.Drawing.SystemColors.Window : System.Drawing.Color.LightPink;
+            var isFilled = !string.IsNullOrEmpty(textBox.Text);
+            textBox.BackColor = isFilled ? System.Drawing.SystemColors.Window : System.Drawing.Color.LightPink;
 
-            return strRet;
+            return isFilled;
         }
 
         public static void CleanTextBox(TextBox textBox)
