@@ -92,13 +92,13 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms
 
 							cbUserEmailList.Items.Add(migratedItem.SourceAddress);
 						}
-						catch (Exception x)
+						catch (Exception ex)
 						{
 							string msg = string.Format(
 								"Error: {0}{1}{1}{2}",
-								x.Message,
-								(x.InnerException != null ? Environment.NewLine : ""),
-								(x.InnerException != null ? x.InnerException.Message : ""));
+								ex.Message,
+								(ex.InnerException != null ? Environment.NewLine : ""),
+								(ex.InnerException != null ? ex.InnerException.Message : ""));
 							GarviTra.Log.Logger.Instance.WriteLog(msg);
 						}
 
@@ -546,10 +546,10 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms
 				contact.CompanyName = "Banda Hovad";
 
 				// Set the contact's phone numbers.
-				contact.PhoneNumbers[(PhoneNumberKey)PhoneNumberKey.BusinessPhone] = "555000111";
+				contact.PhoneNumbers[PhoneNumberKey.BusinessPhone] = "555000111";
 
 				// Set the contact's email address. Use the SMTP address to uniquely identify an email address in the Exchange store.
-				contact.EmailAddresses[(EmailAddressKey)EmailAddressKey.EmailAddress1] = contact.GivenName + "." + contact.Surname + "@contacts.example";
+				contact.EmailAddresses[EmailAddressKey.EmailAddress1] = contact.GivenName + "." + contact.Surname + "@contacts.example";
 
 				// Binary-array extended property, set to one three-byte value.
 				ExtendedPropertyDefinition PidArtsItemChecksum = new ExtendedPropertyDefinition(14960, MapiPropertyType.BinaryArray);

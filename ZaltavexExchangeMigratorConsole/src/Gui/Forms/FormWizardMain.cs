@@ -34,7 +34,7 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms
 			InitializeComponent();
 			Initialize();
 
-			this.Icon = ImageHelper.GetIconFromResources(string.Format("Zaltavex.ExchangeMigratorConsole.Resources.server_red.ico"));
+			this.Icon = ImageHelper.GetIconFromResources("Zaltavex.ExchangeMigratorConsole.Resources.server_red.ico");
 			this.Text = this.ProductName + " [" + Application.ProductVersion + "]";
 		}
 
