@@ -75,10 +75,10 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms
                             LdapAuthenticationTypes |= AuthenticationTypes.Secure;
                             break;
                         }
-                    // Items 2 and 7 both map to Encryption, so either one sets that bit.
+                    // SecureSocketsLayer has the value of Encryption, so items 2 and 7 set the same bit.
                     case 7:
                         {
-                            LdapAuthenticationTypes |= AuthenticationTypes.Encryption;
+                            LdapAuthenticationTypes |= AuthenticationTypes.SecureSocketsLayer;
                             break;
                         }
                     case 8:
@@ -116,7 +116,7 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms
             clLdapFlags.SetItemChecked(4, ((LdapAuthenticationTypes & AuthenticationTypes.ReadonlyServer) == AuthenticationTypes.ReadonlyServer));
             clLdapFlags.SetItemChecked(5, ((LdapAuthenticationTypes & AuthenticationTypes.Sealing) == AuthenticationTypes.Sealing));
             clLdapFlags.SetItemChecked(6, ((LdapAuthenticationTypes & AuthenticationTypes.Secure) == AuthenticationTypes.Secure));
-            clLdapFlags.SetItemChecked(7, ((LdapAuthenticationTypes & AuthenticationTypes.Encryption) == AuthenticationTypes.Encryption));
+            clLdapFlags.SetItemChecked(7, ((LdapAuthenticationTypes & AuthenticationTypes.SecureSocketsLayer) == AuthenticationTypes.SecureSocketsLayer));
             clLdapFlags.SetItemChecked(8, ((LdapAuthenticationTypes & AuthenticationTypes.ServerBind) == AuthenticationTypes.ServerBind));
             clLdapFlags.SetItemChecked(9, ((LdapAuthenticationTypes & AuthenticationTypes.Signing) == AuthenticationTypes.Signing));
         }
