@@ -120,11 +120,11 @@ namespace Zaltavex.ExchangeMigratorConsole.Core.ApplicationInternals
 
         string realRcpPath = string.Empty;
         // Creating the object throws if the class is not registered, which ends in the catch.
-        IRcpClientWrapper8 rc8 = new RcpClientWrapper8();
-        rc8.SetLogCallback(new RcpLogCallback("RCP Test"));
-        rc8.GetMyName(ref realRcpPath);
+        IRcpClientWrapper8 rcpClient = new RcpClientWrapper8();
+        rcpClient.SetLogCallback(new RcpLogCallback("RCP Test"));
+        rcpClient.GetMyName(ref realRcpPath);
 
-        var rcpLibVersion = this.GetRcpVersion(rc8);
+        var rcpLibVersion = this.GetRcpVersion(rcpClient);
         FileVersionInfo fvi = FileVersionInfo.GetVersionInfo(expectedLongFileName);
 
         m_log.WriteLog(LogLevel.Debug, "Expected long RCP lib path: " + expectedLongFileName + ", expected short RCP lib path: " + expectedShortFileName + ", path from RCP lib: " + realRcpPath);
