@@ -148,20 +148,20 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
             // are then doubled for the string literal. Example: a*b'c becomes Address LIKE
             // '*a[*]b''c*'.
             string specialChars = @"*%[]";
-            string oldFilter = string.Empty;
+            string escapedFilter = string.Empty;
             for (int i = 0; i < filterText.Length; i++)
             {
                 if (specialChars.Contains(string.Format("{0}", filterText[i])))
                 {
-                    oldFilter += string.Format("[{0}]", filterText[i]);
+                    escapedFilter += string.Format("[{0}]", filterText[i]);
                 }
                 else
                 {
-                    oldFilter += filterText[i];
+                    escapedFilter += filterText[i];
                 }
             }
 
-            bindingSource.Filter = "Address LIKE '*" + oldFilter.Replace("'", "''") + "*'";
+            bindingSource.Filter = "Address LIKE '*" + escapedFilter.Replace("'", "''") + "*'";
         }
 
         /// <summary>
@@ -266,18 +266,18 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
         /// <summary>
         /// Walks the grid rows, not the table, so only rows that pass the current filter are moved,
         /// even with all set. Moving a row removes it from the grid and shifts later rows down, so
-        /// i advances only past rows that stay. cont ends the loop after the single selected row is
+        /// i advances only past rows that stay. done ends the loop after the single selected row is
         /// moved, or when one row is left.
         /// </summary>
         private void MoveUsers(DataGridView sourceDataGrid, DataTable sourceTable, DataTable targetTable, bool all)
         {
-            bool cont = false;
+            bool done = false;
             int i = 0;
-            while (sourceDataGrid.Rows.Count > 0 && !cont)
+            while (sourceDataGrid.Rows.Count > 0 && !done)
             {
                 if ((!all && sourceDataGrid.SelectedRows.Count == 1 && sourceDataGrid.Rows[i].Selected) || sourceDataGrid.Rows.Count == 1)
                 {
-                    cont = true;
+                    done = true;
                 }
 
                 if (all || sourceDataGrid.Rows[i].Selected)
@@ -340,16 +340,16 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
         /// The first collision on an address stores both the earlier item and the new one. Later
         /// hits only append the new item, because the earlier one is already in the list.
         /// </summary>
-        private void AddCollision(Dictionary<string, List<MigratedItem>> collisions, string address, MigratedItem citem, MigratedItem item)
+        private void AddCollision(Dictionary<string, List<MigratedItem>> collisions, string address, MigratedItem existingItem, MigratedItem item)
         {
-            List<MigratedItem> cols;
-            if (collisions.TryGetValue(address, out cols))
+            List<MigratedItem> collidingItems;
+            if (collisions.TryGetValue(address, out collidingItems))
             {
-                cols.Add(item);
+                collidingItems.Add(item);
             }
             else
             {
-                collisions.Add(address, new List<MigratedItem> { citem, item });
+                collisions.Add(address, new List<MigratedItem> { existingItem, item });
             }
         }
 
@@ -359,10 +359,10 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
         /// </summary>
         private bool CheckCollision(Dictionary<string, MigratedItem> checkCollection, string address, MigratedItem item, Dictionary<string, List<MigratedItem>> collisionCollection)
         {
-            MigratedItem citem;
-            if (checkCollection.TryGetValue(address, out citem))
+            MigratedItem existingItem;
+            if (checkCollection.TryGetValue(address, out existingItem))
             {
-                AddCollision(collisionCollection, address, citem, item);
+                AddCollision(collisionCollection, address, existingItem, item);
                 return true;
             }
             return false;
@@ -409,17 +409,17 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
                 if (objectCollisions.Count > 0)
                 {
                     builder.Append("Aliases colliding with objects\n");
-                    foreach (KeyValuePair<string, List<MigratedItem>> ocol in objectCollisions)
+                    foreach (KeyValuePair<string, List<MigratedItem>> collision in objectCollisions)
                     {
-                        builder.Append(ocol.Key + ": " + string.Join(", ", ocol.Value.Select(i => i.TargetAddress + "(" + i.TypeName() + ")")) + "\n");
+                        builder.Append(collision.Key + ": " + string.Join(", ", collision.Value.Select(i => i.TargetAddress + "(" + i.TypeName() + ")")) + "\n");
                     }
                 }
                 if (aliasCollisions.Count > 0)
                 {
                     builder.Append("Objects with colliding aliases\n");
-                    foreach (KeyValuePair<string, List<MigratedItem>> ocol in aliasCollisions)
+                    foreach (KeyValuePair<string, List<MigratedItem>> collision in aliasCollisions)
                     {
-                        builder.Append(ocol.Key + ": " + string.Join(", ", ocol.Value.Select(i => i.TargetAddress + "(" + i.TypeName() + ")")) + "\n");
+                        builder.Append(collision.Key + ": " + string.Join(", ", collision.Value.Select(i => i.TargetAddress + "(" + i.TypeName() + ")")) + "\n");
                     }
                 }
                 string message = builder.ToString();
@@ -463,12 +463,12 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
             if (collisions.Count > 0)
             {
                 StringBuilder builder = new StringBuilder();
-                foreach (KeyValuePair<string, List<MigratedItem>> col in collisions)
+                foreach (KeyValuePair<string, List<MigratedItem>> collision in collisions)
                 {
-                    IEnumerable<string> colitems = col.Value.Select(i =>
+                    IEnumerable<string> itemNames = collision.Value.Select(i =>
                         (i.TargetAddress != i.SourcePrincipalName) ? i.TypeName() + "(" + i.SourcePrincipalName + ")" : (i.TypeName() ?? "")
                     );
-                    builder.Append(col.Key + ": " + string.Join(", ", colitems) + "\n");
+                    builder.Append(collision.Key + ": " + string.Join(", ", itemNames) + "\n");
                 }
 
                 string message = builder.ToString();
@@ -908,33 +908,33 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
                 ZaltaVexAccount zaltaVexAccount = new ZaltaVexAccount(MigratorSettings.Instance.GetZaltaVexTargetLoginCredentials(), (status, msg) => { });
                 while (true)
                 {
-                    string accs = string.Empty;
-                    foreach (SelectableDomain sd in m_selectableDomains)
+                    string accounts = string.Empty;
+                    foreach (SelectableDomain selectableDomain in m_selectableDomains)
                     {
-                        foreach (DataRow sr in sd.SelectedUsersTable.Rows)
+                        foreach (DataRow row in selectableDomain.SelectedUsersTable.Rows)
                         {
                             // Index 0 is the Initial column and index 1 is Address, as in
                             // CreateDataTable. An unset Initial cell is DBNull and counts as
                             // unchecked.
-                            if (sr[0] is bool && (bool)sr[0])
+                            if (row[0] is bool && (bool)row[0])
                             {
-                                string address = sr[1] as string;
+                                string address = row[1] as string;
                                 if (zaltaVexAccount.Open(address))
                                 {
                                     if (!MigratorSettings.Instance.MergeAccounts || (MigratorSettings.Instance.MergeAccounts && JournalOperator.Instance.GetUserFolderSyncState(address) != null))
                                     {
-                                        accs += sr[1] as string + Environment.NewLine;
+                                        accounts += row[1] as string + Environment.NewLine;
                                     }
                                 }
                             }
                         }
                     }
 
-                    if (!string.IsNullOrEmpty(accs))
+                    if (!string.IsNullOrEmpty(accounts))
                     {
                         if (MigratorSettings.Instance.MergeAccounts)
                         {
-                            DialogResult result = MessageBox.Show($"Following users are marked for initial migration, but they exists on target ZaltaVex Server and some data was already migrated. If you will continue it will probably duplicate some data on target. To prevent duplication remove users data on target.{Environment.NewLine}Users:{Environment.NewLine}{Environment.NewLine}{accs}", "Data duplication warning", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning);
+                            DialogResult result = MessageBox.Show($"Following users are marked for initial migration, but they exists on target ZaltaVex Server and some data was already migrated. If you will continue it will probably duplicate some data on target. To prevent duplication remove users data on target.{Environment.NewLine}Users:{Environment.NewLine}{Environment.NewLine}{accounts}", "Data duplication warning", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning);
                             if (result == DialogResult.Cancel)
                             {
                                 ActionBase.IsActionSuccessful = false;
@@ -942,13 +942,13 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
                             }
                             else
                             {
-                                // Emptying accs ends the loop after the operator confirmed.
-                                accs = string.Empty;
+                                // Emptying accounts ends the loop after the operator confirmed.
+                                accounts = string.Empty;
                             }
                         }
                         else
                         {
-                            DialogResult result = MessageBox.Show($"Please, remove following users from target ZaltaVex Server or uncheck them from \"Initial Migration\":{Environment.NewLine}{Environment.NewLine}{accs}", "Users selected for initial migration found on ZaltaVex Server", MessageBoxButtons.RetryCancel, MessageBoxIcon.Warning);
+                            DialogResult result = MessageBox.Show($"Please, remove following users from target ZaltaVex Server or uncheck them from \"Initial Migration\":{Environment.NewLine}{Environment.NewLine}{accounts}", "Users selected for initial migration found on ZaltaVex Server", MessageBoxButtons.RetryCancel, MessageBoxIcon.Warning);
                             if (result == DialogResult.Cancel)
                             {
                                 ActionBase.IsActionSuccessful = false;
@@ -957,7 +957,7 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
                         }
                     }
 
-                    if (string.IsNullOrEmpty(accs))
+                    if (string.IsNullOrEmpty(accounts))
                         break;
                 }
                 
@@ -1078,9 +1078,9 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
         {
             string ldapQuery = string.Empty;
 
-            foreach (string selectedID in selectedItems)
+            foreach (string address in selectedItems)
             {
-                ldapQuery = ldapQuery + "(" + MigratorSettings.Instance.LdapMailProperty + "=" + EscapeLdapFilterValue(selectedID) + ")";
+                ldapQuery = ldapQuery + "(" + MigratorSettings.Instance.LdapMailProperty + "=" + EscapeLdapFilterValue(address) + ")";
             }
 
             if (!string.IsNullOrEmpty(ldapQuery))
