@@ -14,7 +14,7 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
         private System.Windows.Forms.Label lbMigrationInfo;
         private System.Windows.Forms.GroupBox groupBox1;
         private System.Windows.Forms.TableLayoutPanel tableLayoutPanel4;
-        private System.Windows.Forms.Label tbLogLevel;
+        private System.Windows.Forms.Label lbLogLevel;
         private System.Windows.Forms.Label LblLogLocation;
         private System.Windows.Forms.ComboBox CbLogLevel;
         private System.Windows.Forms.Button BtnLogLocationSelect;
@@ -55,7 +55,7 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
             this.TbLogsFolder = new System.Windows.Forms.TextBox();
             this.CbLogLevel = new System.Windows.Forms.ComboBox();
             this.LblLogLocation = new System.Windows.Forms.Label();
-            this.tbLogLevel = new System.Windows.Forms.Label();
+            this.lbLogLevel = new System.Windows.Forms.Label();
             this.BtnLogLocationSelect = new System.Windows.Forms.Button();
             this.GbConfigurationNeeded = new System.Windows.Forms.GroupBox();
             this.AsteriskBox = new System.Windows.Forms.PictureBox();
@@ -212,7 +212,7 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
             this.tableLayoutPanel4.Controls.Add(this.TbLogsFolder, 1, 0);
             this.tableLayoutPanel4.Controls.Add(this.CbLogLevel, 1, 1);
             this.tableLayoutPanel4.Controls.Add(this.LblLogLocation, 0, 0);
-            this.tableLayoutPanel4.Controls.Add(this.tbLogLevel, 0, 1);
+            this.tableLayoutPanel4.Controls.Add(this.lbLogLevel, 0, 1);
             this.tableLayoutPanel4.Controls.Add(this.BtnLogLocationSelect, 2, 0);
             this.tableLayoutPanel4.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tableLayoutPanel4.Location = new System.Drawing.Point(3, 16);
@@ -253,16 +253,16 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
             this.LblLogLocation.TabIndex = 16;
             this.LblLogLocation.Text = "Main Log Folder:";
             // 
-            // tbLogLevel
+            // lbLogLevel
             // 
-            this.tbLogLevel.Anchor = System.Windows.Forms.AnchorStyles.Left;
-            this.tbLogLevel.AutoSize = true;
-            this.tbLogLevel.Location = new System.Drawing.Point(3, 34);
-            this.tbLogLevel.Margin = new System.Windows.Forms.Padding(3);
-            this.tbLogLevel.Name = "tbLogLevel";
-            this.tbLogLevel.Size = new System.Drawing.Size(57, 13);
-            this.tbLogLevel.TabIndex = 13;
-            this.tbLogLevel.Text = "Log Level:";
+            this.lbLogLevel.Anchor = System.Windows.Forms.AnchorStyles.Left;
+            this.lbLogLevel.AutoSize = true;
+            this.lbLogLevel.Location = new System.Drawing.Point(3, 34);
+            this.lbLogLevel.Margin = new System.Windows.Forms.Padding(3);
+            this.lbLogLevel.Name = "lbLogLevel";
+            this.lbLogLevel.Size = new System.Drawing.Size(57, 13);
+            this.lbLogLevel.TabIndex = 13;
+            this.lbLogLevel.Text = "Log Level:";
             // 
             // BtnLogLocationSelect
             // 
