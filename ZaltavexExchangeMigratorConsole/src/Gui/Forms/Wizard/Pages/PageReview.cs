@@ -40,7 +40,7 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
         private void Localize()
         {
             this.LbReviewCaption.Text = TextTranslator.Instance.GetText("REVIEW_BAR");
-            this.GbStartingYear.Text = TextTranslator.Instance.GetText("REVIEW_OPTIONS");
+            this.GbOptions.Text = TextTranslator.Instance.GetText("REVIEW_OPTIONS");
         }
 
         private void LoadSettings()
@@ -272,7 +272,7 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
         private TableLayoutPanel tableLayoutPanel1;
         private Label LbReviewCaption;
         private RichTextBox rtbReview;
-        private GroupBox GbStartingYear;
+        private GroupBox GbOptions;
         private GroupBox GbLimits;
         private TableLayoutPanel tableLayoutPanel5;
         private Label label1;
@@ -322,7 +322,7 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
             this.ItemQueueLength = new System.Windows.Forms.NumericUpDown();
             this.LbReviewCaption = new System.Windows.Forms.Label();
             this.rtbReview = new System.Windows.Forms.RichTextBox();
-            this.GbStartingYear = new System.Windows.Forms.GroupBox();
+            this.GbOptions = new System.Windows.Forms.GroupBox();
             this.tableLayoutPanel4 = new System.Windows.Forms.TableLayoutPanel();
             this.CbMigrationScope = new System.Windows.Forms.ComboBox();
             this.ChbAlsoDeletedGroupware = new System.Windows.Forms.CheckBox();
@@ -343,7 +343,7 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
             ((System.ComponentModel.ISupportInitialize)(this.MigratorCoreCount)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.MessageSizeLimit)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.ItemQueueLength)).BeginInit();
-            this.GbStartingYear.SuspendLayout();
+            this.GbOptions.SuspendLayout();
             this.tableLayoutPanel4.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -354,7 +354,7 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
             this.tableLayoutPanel1.Controls.Add(this.GbLimits, 0, 3);
             this.tableLayoutPanel1.Controls.Add(this.LbReviewCaption, 0, 0);
             this.tableLayoutPanel1.Controls.Add(this.rtbReview, 0, 1);
-            this.tableLayoutPanel1.Controls.Add(this.GbStartingYear, 0, 2);
+            this.tableLayoutPanel1.Controls.Add(this.GbOptions, 0, 2);
             this.tableLayoutPanel1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tableLayoutPanel1.Location = new System.Drawing.Point(0, 0);
             this.tableLayoutPanel1.Name = "tableLayoutPanel1";
@@ -514,16 +514,16 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
             this.rtbReview.TabIndex = 1;
             this.rtbReview.Text = "";
             // 
-            // GbStartingYear
+            // GbOptions
             // 
-            this.GbStartingYear.Controls.Add(this.tableLayoutPanel4);
-            this.GbStartingYear.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.GbStartingYear.Location = new System.Drawing.Point(3, 310);
-            this.GbStartingYear.Name = "GbStartingYear";
-            this.GbStartingYear.Size = new System.Drawing.Size(678, 134);
-            this.GbStartingYear.TabIndex = 4;
-            this.GbStartingYear.TabStop = false;
-            this.GbStartingYear.Text = "Options";
+            this.GbOptions.Controls.Add(this.tableLayoutPanel4);
+            this.GbOptions.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.GbOptions.Location = new System.Drawing.Point(3, 310);
+            this.GbOptions.Name = "GbOptions";
+            this.GbOptions.Size = new System.Drawing.Size(678, 134);
+            this.GbOptions.TabIndex = 4;
+            this.GbOptions.TabStop = false;
+            this.GbOptions.Text = "Options";
             // 
             // tableLayoutPanel4
             // 
@@ -705,7 +705,7 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
             ((System.ComponentModel.ISupportInitialize)(this.MigratorCoreCount)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.MessageSizeLimit)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.ItemQueueLength)).EndInit();
-            this.GbStartingYear.ResumeLayout(false);
+            this.GbOptions.ResumeLayout(false);
             this.tableLayoutPanel4.ResumeLayout(false);
             this.tableLayoutPanel4.PerformLayout();
             this.ResumeLayout(false);
