@@ -111,10 +111,7 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
 
         private bool VerifyImap()
         {
-            var verifyImap =
-                Utils.VerifyTextBox(TbImapMasterPassword);
-
-            return verifyImap;
+            return Utils.VerifyTextBox(TbImapMasterPassword);
         }
 
         private bool VerifySollevan()
