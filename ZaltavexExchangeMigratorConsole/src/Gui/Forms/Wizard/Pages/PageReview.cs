@@ -19,8 +19,6 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
 
     using ExchangeMigratorDefs.Items;
 
-    using Tools;
-
     /// <summary>
     /// This wizard page summarizes the selected domains, users and public-folder mode. It loads the
     /// run options on Init and saves them on Next or Back.
