@@ -216,8 +216,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Database
                         {
                             while (reader.Read())
                             {
-                                var values = reader.GetValues();
-                                yield return values;
+                                yield return reader.GetValues();
                             }
                         }
                     }
@@ -488,9 +487,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Database
             int addedCount = 0;
             foreach (NameValueCollection values in ExecuteQuery("SELECT * FROM users"))
             {
-                var user = values[0];
-
-                var userUnescaped = UnescapeString(user);
+                var user = UnescapeString(values[0]);
 
                 string folderSyncState;
 
@@ -507,7 +504,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Database
                 }
 
                 if (memory.AddUser(
-                    new User(userUnescaped)
+                    new User(user)
                     {
                         FolderSyncState = folderSyncState,
                     }))
@@ -526,11 +523,11 @@ namespace Zaltavex.ExchangeMigratorJournal.Database
             foreach (NameValueCollection values in ExecuteQuery("SELECT * FROM mailingLists"))
             {
                 var name = UnescapeString(values[1]);
-                var isMigrated = values[2];
+                var migratedText = values[2];
 
                 // The column is declared BOOLEAN but SQLite keeps TRUE and FALSE as 1 and 0, so
                 // both the text true and 1 count as migrated.
-                bool migrated = isMigrated != null && (isMigrated.Equals("true", StringComparison.OrdinalIgnoreCase) || isMigrated.Equals("1", StringComparison.OrdinalIgnoreCase));
+                bool migrated = migratedText != null && (migratedText.Equals("true", StringComparison.OrdinalIgnoreCase) || migratedText.Equals("1", StringComparison.OrdinalIgnoreCase));
 
                 memory.AddMailingList(name, migrated);
 
@@ -583,9 +580,9 @@ namespace Zaltavex.ExchangeMigratorJournal.Database
                 string oid = UnescapeString(values[3]);
                 // AddItem and UpdateItem store the enum name, which is parsed back here.
                 // Enum.Parse throws on text that names no ItemState member.
-                ItemState migrated = (ItemState)Enum.Parse(typeof(ItemState), values[4]);
+                ItemState state = (ItemState)Enum.Parse(typeof(ItemState), values[4]);
 
-                if (memory.AddItem(new Item(uid, user, fid, oid, migrated)))
+                if (memory.AddItem(new Item(uid, user, fid, oid, state)))
                     addedCount++;
 
                 count++;
