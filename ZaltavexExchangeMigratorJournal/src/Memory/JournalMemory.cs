@@ -168,16 +168,13 @@ namespace Zaltavex.ExchangeMigratorJournal.Memory
             }
         }
 
-        /// <summary>
-        /// Despite the parameter name, the value is looked up as a folder id.
-        /// </summary>
-        public bool FolderExists( string user, string name )
+        public bool FolderExists( string user, string fid )
         {
             bool exists = false;
             if( m_users.TryGetValue( user, out Items.User userEntry ) ){
-                exists = userEntry.FolderExists( name );
+                exists = userEntry.FolderExists( fid );
             }
-            m_log.WriteLog( LogLevel.Detailed, $"Folder exists: user {user}, name {name}, exists {exists}" );
+            m_log.WriteLog( LogLevel.Detailed, $"Folder exists: user {user}, name {fid}, exists {exists}" );
             return exists;
         }
 
