@@ -93,11 +93,11 @@ namespace Zaltavex.ExchangeMigratorJournal.Memory.Items
         /// </summary>
         public void DeleteItem( string fid, string uid )
         {
-            bool Success = m_folders.TryGetValue( fid, out Folder folder ) && folder.ItemExists( uid );
-            if ( Success ){
+            bool success = m_folders.TryGetValue( fid, out Folder folder ) && folder.ItemExists( uid );
+            if ( success ){
                 folder.DeleteItem( uid );
             }
-            m_log.WriteLog( LogLevel.Detailed, "Delete item " + (Success ? "succeeded" : "failed") + ": " + fid + ", " + uid );
+            m_log.WriteLog( LogLevel.Detailed, "Delete item " + (success ? "succeeded" : "failed") + ": " + fid + ", " + uid );
         }
 
         /// <summary>
