@@ -13,9 +13,9 @@ namespace Zaltavex.ExchangeMigratorJournal.Core
 	{
         private readonly string m_directory;
 
-        public JournalManagerAsync(string fullPath)
+        public JournalManagerAsync(string directory)
 		{
-		    m_directory = fullPath;
+		    m_directory = directory;
         }
 
         protected override void DoOperation()
