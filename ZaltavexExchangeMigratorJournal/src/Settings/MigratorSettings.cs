@@ -309,7 +309,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Settings
         {
             get
             {
-                return ExchangeServerUseStandardPath ? $"http{(ExchangeServerUseSsl ? "s" : "")}://{ExchangeServerLocation}{(ExchangeServerLocation.EndsWith("/") ? "" : "/")}EWS/exchange.asmx" : ""+ExchangeServerLocation;
+                return ExchangeServerUseStandardPath ? $"http{(ExchangeServerUseSsl ? "s" : "")}://{ExchangeServerLocation}{(ExchangeServerLocation.EndsWith("/") ? "" : "/")}EWS/exchange.asmx" : ExchangeServerLocation;
             }
         }
 
