@@ -8,25 +8,18 @@ namespace Zaltavex.ExchangeMigratorDefs.Enums
         /// <summary>
         /// Public folders exploring is skipped.
         /// </summary>
-        Disabled,
+        None,
         /// <summary>
         /// All public folders are migrated to one user.
         /// </summary>
-        AllInOne,
+        GroupAll,
         /// <summary>
         /// Every public folder is migrated to different user.
         /// </summary>
-        OneInOne,
+        GroupEach,
         /// <summary>
         /// Just explore public folders.
         /// </summary>
-        Enabled,
-
-        None = Disabled,
-        MoveToMainLocation = AllInOne,
-        GroupAll = AllInOne,
-        GroupEach = OneInOne,
-        PublicFolder = Enabled,
-        SharedFolderOnly = Enabled
+        Enabled
     }
 }

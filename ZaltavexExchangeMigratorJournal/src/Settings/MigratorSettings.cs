@@ -233,7 +233,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Settings
             { SettingsKeys.ExportAdminPasswords,            StrTrue },
             { SettingsKeys.ExportUserPasswords,             StrTrue },
             { SettingsKeys.PfTargetDomain,                  "public.folders" },
-            { SettingsKeys.PfMigrationType,                 $"{(int)PublicFoldersMigrationType.SharedFolderOnly}" },
+            { SettingsKeys.PfMigrationType,                 $"{(int)PublicFoldersMigrationType.Enabled}" },
             { SettingsKeys.MainLogLevel,                    "NORMAL" },
             { SettingsKeys.CreateEmptyDomains,              StrFalse },
             { SettingsKeys.CreateRemoteAddress,             StrFalse },

@@ -214,7 +214,7 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
                         case PublicFoldersMigrationType.GroupEach:
                             pfmigration = "Each folder in own group";
                             break;
-                        case PublicFoldersMigrationType.PublicFolder:
+                        case PublicFoldersMigrationType.Enabled:
                             pfmigration = "Enabled";
                             break;
                         default:

@@ -86,7 +86,7 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
             MigratorSettings.Instance.SollevanPassword = TbSollevanPassword.Text;
             MigratorSettings.Instance.ImapMasterPassword = TbImapMasterPassword.Text;
             MigratorSettings.Instance.PublicFoldersMigration = CbPublicFolders.Checked
-                ? PublicFoldersMigrationType.MoveToMainLocation
+                ? PublicFoldersMigrationType.GroupAll
                 : PublicFoldersMigrationType.None;
 
             MigratorSettings.Instance.Save();
