@@ -16,11 +16,6 @@ namespace Zaltavex.ExchangeMigratorDefs.Items.Enums
         /// <summary>
         /// Last member, so the default value is DistributionGroup, not Unknown.
         /// </summary>
-        Unknown,
-
-        DIST_GROUP = DistributionGroup,
-        USER_GROUP = UserGroup,
-        STATIC_ROUTE = StaticRoute,
-        MAILBOX = PublicFolder
+        Unknown
     }
 }

@@ -714,11 +714,11 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
             {
                 switch (type)
                 {
-                    case MigratedItemType.DIST_GROUP:
+                    case MigratedItemType.DistributionGroup:
                         return DistGroupName;
-                    case MigratedItemType.USER_GROUP:
+                    case MigratedItemType.UserGroup:
                         return UserGroupName;
-                    case MigratedItemType.STATIC_ROUTE:
+                    case MigratedItemType.StaticRoute:
                         return StaticRouteName;
                     default:
                         return String.Format("{0}", type);
@@ -734,11 +734,11 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
                 switch (name)
                 {
                     case DistGroupName:
-                        return MigratedItemType.DIST_GROUP;
+                        return MigratedItemType.DistributionGroup;
                     case UserGroupName:
-                        return MigratedItemType.USER_GROUP;
+                        return MigratedItemType.UserGroup;
                     case StaticRouteName:
-                        return MigratedItemType.STATIC_ROUTE;
+                        return MigratedItemType.StaticRoute;
                     default:
                         MigratedItemType type;
                         Enum.TryParse(name, out type);
@@ -756,7 +756,7 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
 
                 foreach (MigratedItem item in Domain.Items)
                 {
-                    if (item.Type != MigratedItemType.MAILBOX)
+                    if (item.Type != MigratedItemType.PublicFolder)
                     {
                         DataRow dataRow = FoundUsersTable.NewRow();
                         dataRow.BeginEdit();
