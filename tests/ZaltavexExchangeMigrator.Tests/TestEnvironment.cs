@@ -56,7 +56,7 @@ namespace Zaltavex.ExchangeMigrator.Tests
 
         public static void OpenJournal(string folder)
         {
-            MigratorSettings.Instance.MigrationSource = MigrationSourceType.SOLLEVAN;
+            MigratorSettings.Instance.MigrationSource = MigrationSourceType.SollevanConnect;
             JournalOperator.Instance.Close();
             JournalOperator.Instance.Initialize(Path.Combine(folder, JournalDatabase.FileName));
         }

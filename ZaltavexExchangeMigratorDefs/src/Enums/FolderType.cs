@@ -37,16 +37,7 @@ namespace Zaltavex.ExchangeMigratorDefs.Enums
         SollevanConnect,
         ZaltaVexServer,
         ImapServer,
-        Office365,
-
-        SOLLEVAN = SollevanConnect,
-        Sollevan = SollevanConnect,
-        ZALTAVEX = ZaltaVexServer,
-        Zaltavex = ZaltaVexServer,
-        Exchange = MicrosoftExchange,
-        LDAP = MicrosoftExchange,
-        GRAPH = Office365,
-        OnlineExchange = Office365
+        Office365
     }
 
     /// <summary>

@@ -40,13 +40,13 @@ namespace Zaltavex.ExchangeMigratorJournal.Database
                 // journal.mig.
                 switch (MigratorSettings.Instance.MigrationSource)
                 {
-                    case MigrationSourceType.Exchange:
+                    case MigrationSourceType.MicrosoftExchange:
                         return "exchange-journal.mig";
 
-                    case MigrationSourceType.Sollevan:
+                    case MigrationSourceType.SollevanConnect:
                         return "sollevan-journal.mig";
 
-                    case MigrationSourceType.Zaltavex:
+                    case MigrationSourceType.ZaltaVexServer:
                         return "zaltavex-journal.mig";
 
                     case MigrationSourceType.Office365:

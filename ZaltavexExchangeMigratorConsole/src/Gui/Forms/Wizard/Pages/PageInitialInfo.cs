@@ -95,7 +95,7 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
             AppCore.LogsDir = LogNamesRepository.GetDirectoryName(TbLogsFolder.Text, !oldDirName.Equals(TbLogsFolder.Text));
             MigratorSettings.Instance.MigrationPath = TbPath.Text;
             MigratorSettings.Instance.LogsPath = TbLogsFolder.Text;
-            MigratorSettings.Instance.MigrationSource = MigrationSourceType.SOLLEVAN;
+            MigratorSettings.Instance.MigrationSource = MigrationSourceType.SollevanConnect;
         }
 
         private bool VerifyContent()

@@ -70,8 +70,7 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
             // outside -1..2 throws.
             CbMigrationScope.SelectedIndex = MigratorSettings.Instance.MigrationScope;
 
-            if (MigratorSettings.Instance.MigrationSource == MigrationSourceType.OnlineExchange
-                || MigratorSettings.Instance.MigrationSource == MigrationSourceType.Office365)
+            if (MigratorSettings.Instance.MigrationSource == MigrationSourceType.Office365)
             {
                 ChbMigrateInboxRules.Checked = MigratorSettings.Instance.MigrateExchangeInboxRules;
             }

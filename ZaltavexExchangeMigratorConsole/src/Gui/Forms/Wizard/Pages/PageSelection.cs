@@ -989,17 +989,17 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
         {
             switch (MigratorSettings.Instance.MigrationSource)
             {
-                case MigrationSourceType.LDAP:
+                case MigrationSourceType.MicrosoftExchange:
                    // A null query asks the LDAP search for all items.
                    BeginAsyncLdapSearch("Loading all items from LDAP ...", null);
                     break;
-                case MigrationSourceType.SOLLEVAN:
+                case MigrationSourceType.SollevanConnect:
                     BeginAsyncSollevanSearch();
                     break;
-                case MigrationSourceType.ZALTAVEX:
+                case MigrationSourceType.ZaltaVexServer:
                     BeginAsyncZaltavexSearch();
                     break;
-                case MigrationSourceType.GRAPH:
+                case MigrationSourceType.Office365:
                     BeginAsyncOffice365Search();
                     break;
                 default:
@@ -1094,18 +1094,18 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
         {
             switch (MigratorSettings.Instance.MigrationSource)
             {
-                case MigrationSourceType.LDAP:
+                case MigrationSourceType.MicrosoftExchange:
                     // The Sollevan search receives the full SelectedItem entries; the other sources
                     // receive only the addresses.
                     this.ConstructLdapQueryAndBeginSearch(selectedItems.Select(i => i.Address).ToList());
                     break;
-                case MigrationSourceType.SOLLEVAN:
+                case MigrationSourceType.SollevanConnect:
                     this.BeginAsyncSollevanSearch(selectedItems);
                     break;
-                case MigrationSourceType.ZALTAVEX:
+                case MigrationSourceType.ZaltaVexServer:
                     this.BeginAsyncZaltavexSearch(selectedItems.Select(i => i.Address).ToList());
                     break;
-                case MigrationSourceType.GRAPH:
+                case MigrationSourceType.Office365:
                     this.BeginAsyncOffice365Search(selectedItems.Select(i => i.Address).ToList());
                     break;
 
