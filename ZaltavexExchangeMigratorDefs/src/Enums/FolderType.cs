@@ -8,11 +8,9 @@ namespace Zaltavex.ExchangeMigratorDefs.Enums
         /// <summary>
         /// The first member, so it is the default value of an unset field.
         /// </summary>
-        EmailsAndGroupware,
+        ScopeAccount,
         EmailsOnly,
-        GroupwareOnly,
-
-        ScopeAccount = EmailsAndGroupware
+        GroupwareOnly
     }
 
     /// <summary>
