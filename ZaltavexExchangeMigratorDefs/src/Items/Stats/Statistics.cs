@@ -100,7 +100,7 @@ namespace Zaltavex.ExchangeMigratorDefs.Items.Stats
         if (isFirst)
           isFirst = false;
         else
-          stream.Write(";");
+          stream.Write(CsvSeparator);
         stream.Write(EscapeCsvValue(arg.ToString()));
       }
       stream.WriteLine();
@@ -230,10 +230,10 @@ namespace Zaltavex.ExchangeMigratorDefs.Items.Stats
               UInt64 itemCount = (UInt64)folder.Value.ItemStats.Count;
               UInt64 migratedItemCount = (UInt64)folder.Value.SuccessfulyMigratedCount();
               UInt64 skippedItemCount = (UInt64)folder.Value.SkippedCount();
-              // This counts failed items in this folder, despite the variable name. An item is
+              // This counts failed items in this folder. An item is
               // treated as failed when it stayed in FetchedFromSrc and never moved to FlushedToIW
               // or Skipped.
-              UInt64 failedFolderCount = 0;
+              UInt64 failedItemCount = 0;
               UInt64 fetchedSize = folder.Value.GetFetchedSize();
               UInt64 migratedSize = folder.Value.GetMigratedSize();
 
@@ -276,7 +276,7 @@ namespace Zaltavex.ExchangeMigratorDefs.Items.Stats
               {
                 if (item.Value.State == MigrationState.FetchedFromSrc)
                 {
-                  failedFolderCount++;
+                  failedItemCount++;
                   txtFile.WriteLine($"    Failed item: {item.Value.Id}");
                   txtFile.WriteLine($"      State: {item.Value.State}");
                   txtFile.WriteLine($"      Type: {item.Value.Type}");
@@ -284,9 +284,9 @@ namespace Zaltavex.ExchangeMigratorDefs.Items.Stats
                   txtFile.WriteLine($"      {item.Value.Status}: {item.Value.StatusMsg}");
                 }
               }
-              sumUserFailedItemCount += failedFolderCount;
+              sumUserFailedItemCount += failedItemCount;
 
-              CsvWriteLine(csvFolderFile, masterObject.Address, folder.Value.Subject, folder.Value.Type, itemCount, migratedItemCount, skippedItemCount, failedFolderCount, fetchedSize, migratedSize);
+              CsvWriteLine(csvFolderFile, masterObject.Address, folder.Value.Subject, folder.Value.Type, itemCount, migratedItemCount, skippedItemCount, failedItemCount, fetchedSize, migratedSize);
             }
 
             CsvWriteLine(csvUserFile, masterObject.Address, ProtocolUtils.GetVersitDateZulu(masterObject.BeginTime), ProtocolUtils.GetVersitDateZulu(masterObject.EndTime), masterObject.FolderStats.Count, sumUserFolderCount, sumUserSkippedFolderCount, sumUserErrorFolderCount, sumUserItemCount, sumUserMigratedItemCount, sumUserSkippedItemCount, sumUserFailedItemCount, sumUserFetchedSize, sumUserMigratedSize);
@@ -318,7 +318,7 @@ namespace Zaltavex.ExchangeMigratorDefs.Items.Stats
       }
     }
 
-    public void MigrationStrated()
+    public void MigrationStarted()
     {
       m_beginTime = DateTime.UtcNow;
     }

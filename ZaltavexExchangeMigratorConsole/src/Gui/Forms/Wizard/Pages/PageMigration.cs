@@ -237,7 +237,7 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
 		{
 			ExTraceListener.SetTracePath(AppCore.LogsDir);
 			Statistics.Instance.SaveAndReset(AppCore.LogsDir);
-			Statistics.Instance.MigrationStrated();
+			Statistics.Instance.MigrationStarted();
 
             lbBatchName.Text = MigratorSettings.Instance.InitFilePath;
 
