@@ -58,7 +58,7 @@ namespace Zaltavex.ExchangeMigratorDefs.Utils
             /// </summary>
             public AsyncOperationCompletedEventArgs(bool cancelled) : this(null, cancelled) { }
             public AsyncOperationCompletedEventArgs(List<string> errors, bool cancelled)
-                : base((Exception)null, cancelled, (object)null)
+                : base(null, cancelled, null)
             {
                 if (errors != null)
                 {
