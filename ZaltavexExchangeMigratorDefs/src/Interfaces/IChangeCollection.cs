@@ -6,8 +6,8 @@ namespace Zaltavex.ExchangeMigratorDefs.Interfaces
     /// <summary>
     /// A collection of single changes.
     /// </summary>
-    /// <typeparam name="ChangeType">Item or folder change</typeparam>
-    public interface IChangeCollection<out ChangeType> : IEnumerable<ChangeType> where ChangeType : IChange
+    /// <typeparam name="TChange">Item or folder change</typeparam>
+    public interface IChangeCollection<out TChange> : IEnumerable<TChange> where TChange : IChange
     {
         /// <summary>
         /// Returns flag wether all the folders have loaded there properties.
@@ -28,6 +28,6 @@ namespace Zaltavex.ExchangeMigratorDefs.Interfaces
         /// <summary>
         /// Gets change with specified key.
         /// </summary>
-        ChangeType this[int key] { get; }
+        TChange this[int key] { get; }
     }
 }

@@ -22,9 +22,9 @@ namespace Zaltavex.ExchangeMigratorDefs.Interfaces
         /// Downloads changes in the item structure in the folder.
         /// </summary>
         /// <param name="folder">Folder in which the changes are checked.</param>
-        /// <param name="m_dbSyncState">Synchronization item state, for other synchronizations than the 1st one. </param>
+        /// <param name="itemSyncState">Synchronization item state, for other synchronizations than the 1st one. </param>
         /// <returns>Time stamped changes.</returns>
-        IChangeCollection<IItemChange> SyncFolderItems(IFolder folder, string m_dbSyncState);
+        IChangeCollection<IItemChange> SyncFolderItems(IFolder folder, string itemSyncState);
 
         /// <summary>
         /// Sets service into Impersonation mode, so the service connets to the Exchange Server as to different user.

@@ -18,7 +18,7 @@ namespace Zaltavex.ExchangeMigratorDefs.Items
         /// The impersonation type is ignored; the folder is always identified by its source
         /// address.
         /// </summary>
-        public override string Id(ConnectingIdType impersonificationType)
+        public override string Id(ConnectingIdType impersonationType)
         {
             return UserSourceAddress;
         }

@@ -103,9 +103,9 @@ namespace Zaltavex.ExchangeMigratorDefs.Items.Base
       return name;
     }
 
-    public virtual string Id(ConnectingIdType impersonificationType)
+    public virtual string Id(ConnectingIdType impersonationType)
     {
-      switch (impersonificationType)
+      switch (impersonationType)
       {
         case ConnectingIdType.SmtpAddress:
           return this.SourceAddress;
