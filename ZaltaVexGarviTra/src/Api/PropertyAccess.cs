@@ -59,7 +59,6 @@ namespace Zaltavex.GarviTra.Api
 
         public string GetProperty(string property, string param)
         {
-            string value = string.Empty;
             string xml = string.Format("<iq sid='{0}' type='get' format='application/xml'><query xmlns='admin:iq:rpc'>" +
                 "<commandname>getmyproperties</commandname>" +
                 "<commandparams>" +
@@ -75,16 +74,16 @@ namespace Zaltavex.GarviTra.Api
                 
             if (classname?.ToLower() == "tpropertystringlist")
             {
-               string value1 = string.Empty;
+               string value = string.Empty;
                resultXml.LoadXml(resultXml.SelectSingleNode("//zaltavex:val", nsmgr).OuterXml);
                XmlNodeList nodes = resultXml.SelectNodes("//zaltavex:item", nsmgr);
                 
                for (int i = 0; i < nodes.Count; i++)
                {
                    var node = nodes[i];
-                   value1 += node.InnerText + "\n";
+                   value += node.InnerText + "\n";
                }
-               return value1;
+               return value;
             }
             else
             {
@@ -117,10 +116,10 @@ namespace Zaltavex.GarviTra.Api
         public Dictionary<string, string> GetAccountProperties(List<string> properties, string param)
         {
             Dictionary<string, string> ret = new Dictionary<string, string>();
-            string val = string.Empty;
+            string propertyItems = string.Empty;
             foreach (string p in properties)
             {
-                val += string.Format("<item><propname>{0}</propname></item>", SecurityElement.Escape(p));
+                propertyItems += string.Format("<item><propname>{0}</propname></item>", SecurityElement.Escape(p));
             }
 
             string xml = string.Format("<iq sid='{0}' format='application/xml'><query xmlns='admin:iq:rpc'>" +
@@ -128,27 +127,26 @@ namespace Zaltavex.GarviTra.Api
                 "<commandparams>" +
                 "<accountemail>{1}</accountemail>" +
                 "<accountpropertylist>{2}</accountpropertylist>" +
-                "<accountpropertyset>3</accountpropertyset></commandparams></query></iq>", m_sid, SecurityElement.Escape(m_credentials.Email), val);
+                "<accountpropertyset>3</accountpropertyset></commandparams></query></iq>", m_sid, SecurityElement.Escape(m_credentials.Email), propertyItems);
             var resultXml = m_auth.ResponseRequestFromApi(xml);
 
             XmlNamespaceManager nsmgr = new XmlNamespaceManager(resultXml.NameTable);
             nsmgr.AddNamespace("zaltavex", "admin:iq:rpc");
-            XmlNodeList nodes = resultXml.SelectNodes("//zaltavex:" + param, nsmgr);
-            XmlNodeList nodes1 = resultXml.SelectNodes("//zaltavex:propname", nsmgr);
-            XmlNodeList nodes2 = resultXml.SelectNodes("//zaltavex:classname", nsmgr);
+            XmlNodeList valueNodes = resultXml.SelectNodes("//zaltavex:" + param, nsmgr);
+            XmlNodeList nameNodes = resultXml.SelectNodes("//zaltavex:propname", nsmgr);
+            XmlNodeList classNodes = resultXml.SelectNodes("//zaltavex:classname", nsmgr);
 
-            int b = 0;
-            for (int a = 0; a < nodes1.Count; a++)
+            int valueIndex = 0;
+            for (int i = 0; i < nameNodes.Count; i++)
             {
-                if (nodes2[a].InnerText.ToString().ToLower() != "tpropertynovalue")
+                if (classNodes[i].InnerText.ToLower() != "tpropertynovalue")
                 {
-                    var node = nodes[b];
-                    ret[nodes1[a].InnerText] = node.InnerText;
-                    b++;
+                    ret[nameNodes[i].InnerText] = valueNodes[valueIndex].InnerText;
+                    valueIndex++;
                 }
                 else
                 {
-                    ret[nodes1[a].InnerText] = "";
+                    ret[nameNodes[i].InnerText] = "";
                 }
             }
             return ret;
@@ -156,7 +154,6 @@ namespace Zaltavex.GarviTra.Api
 
         public bool SetAccountProperty(string property, string value)
         {
-            string param = string.Empty;
             string xml = string.Format("<iq sid='{0}'><query xmlns='admin:iq:rpc'><commandname>setaccountproperties</commandname>" +
                 "<commandparams><accountemail>{1}</accountemail>" +
                 "<propertyvaluelist>" +
@@ -210,7 +207,7 @@ namespace Zaltavex.GarviTra.Api
             XmlNamespaceManager nsmgr = new XmlNamespaceManager(resultXml.NameTable);
             nsmgr.AddNamespace("zaltavex", "admin:iq:rpc");
             title = resultXml.SelectSingleNode("//zaltavex:title", nsmgr)?.InnerText ?? string.Empty;
-            active = resultXml.SelectSingleNode("//zaltavex:active", nsmgr)?.InnerText == "1" ? true : false;
+            active = resultXml.SelectSingleNode("//zaltavex:active", nsmgr)?.InnerText == "1";
 
             XmlNodeList nodesCond = resultXml.SelectNodes("//zaltavex:conditions", nsmgr);
             XmlNodeList nodesActions = resultXml.SelectNodes("//zaltavex:actions", nsmgr);
@@ -246,7 +243,7 @@ namespace Zaltavex.GarviTra.Api
                 {
                     if (nodes1[i].ParentNode.Name == "actions")
                     {
-                        Dictionary<string, object> condDict = new Dictionary<string, object>();
+                        Dictionary<string, object> actionDict = new Dictionary<string, object>();
                         foreach (XmlNode node in nodes1[i].ChildNodes)
                         {
                             if ((node.PreviousSibling != null) && (node.PreviousSibling.InnerText == "TRuleEditHeaderAction"))
@@ -266,14 +263,14 @@ namespace Zaltavex.GarviTra.Api
                                     }
                                     headerValues.Add(condValues);
                                 }
-                                condDict[node.Name] = headerValues;
+                                actionDict[node.Name] = headerValues;
                             }
                             else
                             {
-                                condDict[node.Name] = node.InnerText;
+                                actionDict[node.Name] = node.InnerText;
                             }
                         }
-                        retRule["actions"].Add(condDict);
+                        retRule["actions"].Add(actionDict);
                     }
                 }
             }
@@ -282,7 +279,6 @@ namespace Zaltavex.GarviTra.Api
 
         public bool DeleteRuleById(string id)
         {
-            List<string> rules = new List<string>();
             string xml = string.Format("<iq sid='{0}' format='application/xml'><query xmlns='admin:iq:rpc'><commandname>deleterule</commandname><commandparams><who>{1}</who><ruleid>{2}</ruleid></commandparams></query></iq>", m_sid, SecurityElement.Escape(m_credentials.Email), SecurityElement.Escape(id));
             var resultXml = m_auth.ResponseRequestFromApi(xml);
 
@@ -293,7 +289,6 @@ namespace Zaltavex.GarviTra.Api
 
         public bool AddRule(string rule)
         {
-            List<string> rules = new List<string>();
             string xml = string.Format("<iq sid='{0}' format='application/xml'><query xmlns='admin:iq:rpc'><commandname>addrule</commandname><commandparams><who>{1}</who>" +
                 "<rulesettings>{2}</rulesettings></commandparams></query></iq>", m_sid, SecurityElement.Escape(m_credentials.Email), rule);
             var resultXml = m_auth.ResponseRequestFromApi(xml);
