@@ -80,26 +80,25 @@ namespace Zaltavex.GarviTra.Api
         public XmlDocument ResponseRequestFromApi(string xml)
         {
             XmlDocument responseXml = new XmlDocument();
-            byte[] reqBytes;
-            reqBytes = Encoding.UTF8.GetBytes(xml);
-            HttpWebRequest DataPOST = (HttpWebRequest)WebRequest.Create(Url);
+            byte[] reqBytes = Encoding.UTF8.GetBytes(xml);
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(Url);
 
-            DataPOST.Credentials = new NetworkCredential(Credential.Email, Credential.Password);
-            DataPOST.CachePolicy = new HttpRequestCachePolicy(HttpRequestCacheLevel.Default);
-            DataPOST.ContentType = "text/xml; encoding='utf-8'";
-            DataPOST.Method = "POST";
-            DataPOST.ContentLength = reqBytes.Length;
-            DataPOST.Timeout = 15000;
+            request.Credentials = new NetworkCredential(Credential.Email, Credential.Password);
+            request.CachePolicy = new HttpRequestCachePolicy(HttpRequestCacheLevel.Default);
+            request.ContentType = "text/xml; encoding='utf-8'";
+            request.Method = "POST";
+            request.ContentLength = reqBytes.Length;
+            request.Timeout = 15000;
 
-            Stream requestStream = DataPOST.GetRequestStream();
+            Stream requestStream = request.GetRequestStream();
             requestStream.Write(reqBytes, 0, reqBytes.Length);
             requestStream.Close();
-            using (HttpWebResponse myHttpWebResponse = (HttpWebResponse)DataPOST.GetResponse())
-            if (myHttpWebResponse.StatusCode == HttpStatusCode.OK)
+            using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
+            if (response.StatusCode == HttpStatusCode.OK)
             {
               try
               {
-                  using (var reader = new StreamReader(myHttpWebResponse.GetResponseStream()))
+                  using (var reader = new StreamReader(response.GetResponseStream()))
                   {
                       responseXml.LoadXml(reader.ReadToEnd());
                   }
