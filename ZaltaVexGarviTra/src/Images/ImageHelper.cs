@@ -29,9 +29,7 @@ namespace Zaltavex.GarviTra.Images
 
         Icon CreateIcon(Bitmap img)
         {
-            IntPtr h_bmp = img.GetHicon();
-            Icon c_bmp = Icon.FromHandle(h_bmp);
-            return c_bmp;
+            return Icon.FromHandle(img.GetHicon());
         }
 
         public static ImageHelper Instance
@@ -56,13 +54,13 @@ namespace Zaltavex.GarviTra.Images
             string name = @"Zaltavex.ExchangeMigratorConsole.Resources.allicons.png";
             Bitmap retImage = null;
             // The sheet is a resource of the assembly that calls GetIcon, not of this library.
-            using (Image backgroudImage = ImageHelper.GetImageFromResources(name, Assembly.GetCallingAssembly()))
-            if(backgroudImage!=null)
+            using (Image sheetImage = ImageHelper.GetImageFromResources(name, Assembly.GetCallingAssembly()))
+            if(sheetImage!=null)
             {
                 retImage = new Bitmap(80, 40, PixelFormat.Format32bppArgb);
-                using (Graphics gfo = Graphics.FromImage ( retImage ))
+                using (Graphics graphics = Graphics.FromImage ( retImage ))
                 {
-                    gfo.DrawImage(backgroudImage, new System.Drawing.Rectangle( 0, 0, 80, 40 ), new System.Drawing.Rectangle( x*80, y*50+(y-1)*30, 80, 40 ), System.Drawing.GraphicsUnit.Pixel );
+                    graphics.DrawImage(sheetImage, new System.Drawing.Rectangle( 0, 0, 80, 40 ), new System.Drawing.Rectangle( x*80, y*50+(y-1)*30, 80, 40 ), System.Drawing.GraphicsUnit.Pixel );
                 }
             }            
             return retImage;
