@@ -71,12 +71,12 @@ namespace Zaltavex.GarviTra.Buffers
         {
             popByte = 0;
             bool ret = false;
-            var t = Pop(1);
-            if (t != null)
+            var popped = Pop(1);
+            if (popped != null)
             {
-                if (t.Length > 0)
+                if (popped.Length > 0)
                 {
-                    popByte = t[0];
+                    popByte = popped[0];
                     ret = true;
                 }
             }
@@ -86,12 +86,12 @@ namespace Zaltavex.GarviTra.Buffers
         public byte PopByte()
         {
             byte ret = 0;
-            var t = Pop(1);
-            if (t != null)
+            var popped = Pop(1);
+            if (popped != null)
             {
-                if (t.Length > 0)
+                if (popped.Length > 0)
                 {
-                    ret = t[0];
+                    ret = popped[0];
                 }
             }
             else
