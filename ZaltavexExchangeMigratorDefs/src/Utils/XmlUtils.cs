@@ -30,7 +30,7 @@ namespace Zaltavex.ExchangeMigratorDefs.Utils
                 ns.Add("", "");
 
                 serializer.Serialize(writer, instance, ns);
-                m_log.WriteLog(LogLevel.INFO, name + " serialized to memory.");
+                m_log.WriteLog(LogLevel.Normal, name + " serialized to memory.");
 
                 // The writer is never flushed before this read, so the buffer may lack trailing
                 // content.
@@ -38,7 +38,7 @@ namespace Zaltavex.ExchangeMigratorDefs.Utils
             }
             catch (Exception ex)
             {
-                m_log.WriteLog(LogLevel.ERROR, "Attempt to serialize " + name + " failed. Error: " + ex.Message);
+                m_log.WriteLog(LogLevel.Error, "Attempt to serialize " + name + " failed. Error: " + ex.Message);
                 return String.Empty;
             }
         }
@@ -55,7 +55,7 @@ namespace Zaltavex.ExchangeMigratorDefs.Utils
             }
             catch (Exception ex)
             {
-                m_log.WriteLog(LogLevel.ERROR, "Failed to deserialize XML. Error: " + ex.Message);
+                m_log.WriteLog(LogLevel.Error, "Failed to deserialize XML. Error: " + ex.Message);
                 return default(T);
             }
             finally
@@ -78,7 +78,7 @@ namespace Zaltavex.ExchangeMigratorDefs.Utils
             }
             catch (Exception ex)
             {
-                m_log.WriteLog(LogLevel.ERROR, "Failed to deserialize " + filename + ". Error: " + ex.Message);
+                m_log.WriteLog(LogLevel.Error, "Failed to deserialize " + filename + ". Error: " + ex.Message);
                 return default(T);
             }
             finally

@@ -38,7 +38,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Core
         /// </summary>
         public void Initialize(string path)
         {
-            m_log.WriteLog(LogLevel.INF, "Initialize: " + path);
+            m_log.WriteLog(LogLevel.Normal, "Initialize: " + path);
 
             m_lock.EnterWriteLock();
 
@@ -64,7 +64,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Core
         /// </summary>
         public void InitializeMemory()
         {
-            m_log.WriteLog(LogLevel.INF, "Initializing memory");
+            m_log.WriteLog(LogLevel.Normal, "Initializing memory");
 
             m_memory = new JournalMemory();
 
@@ -77,7 +77,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Core
             m_database.LoadSubscribed(m_memory);
             m_database.LoadMailingLists(m_memory);
 
-            m_log.WriteLog(LogLevel.INF, "Memory initialized");
+            m_log.WriteLog(LogLevel.Normal, "Memory initialized");
         }
 
         /// <summary>
@@ -86,7 +86,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Core
         /// </summary>
         public void Close()
         {
-            m_log.WriteLog(LogLevel.INF, "Closing database");
+            m_log.WriteLog(LogLevel.Normal, "Closing database");
 
             m_lock.EnterWriteLock();
 
@@ -178,7 +178,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Core
 
         public bool UserExists(string user)
         {
-            m_log.WriteLog(LogLevel.INF, "User exists: " + user);
+            m_log.WriteLog(LogLevel.Normal, "User exists: " + user);
 
             m_lock.EnterReadLock();
 
@@ -194,7 +194,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Core
 
         public void DeleteUser(string user)
         {
-            m_log.WriteLog(LogLevel.INF, "Delete user: " + user);
+            m_log.WriteLog(LogLevel.Normal, "Delete user: " + user);
 
             m_lock.EnterWriteLock();
 
@@ -212,7 +212,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Core
 
         public void AddUser(string user)
         {
-            m_log.WriteLog(LogLevel.INF, "Add user: " + user);
+            m_log.WriteLog(LogLevel.Normal, "Add user: " + user);
 
             m_lock.EnterWriteLock();
 
@@ -229,7 +229,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Core
 
         public void AddMailingList(string name)
         {
-            m_log.WriteLog(LogLevel.INF, string.Format("Add mailing list: {0}", name));
+            m_log.WriteLog(LogLevel.Normal, string.Format("Add mailing list: {0}", name));
 
             m_lock.EnterWriteLock();
             try
@@ -278,7 +278,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Core
 
         public void MailingListMigrated(string name)
         {
-            m_log.WriteLog(LogLevel.INF, string.Format("Mailing list {0} migration is done", name));
+            m_log.WriteLog(LogLevel.Normal, string.Format("Mailing list {0} migration is done", name));
 
             m_lock.EnterWriteLock();
 
@@ -355,7 +355,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Core
 
         public void DeleteFolder(string user, string fid)
         {
-            m_log.WriteLog(LogLevel.INF, "Delete folder: user " + user + ", fid " + fid);
+            m_log.WriteLog(LogLevel.Normal, "Delete folder: user " + user + ", fid " + fid);
 
             m_lock.EnterWriteLock();
 
@@ -372,7 +372,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Core
 
         public void UpdateFolder(string user, string fid, string name)
         {
-            m_log.WriteLog(LogLevel.INF, "Modify folder: user " + user + ", fid " + fid + ", name " + name);
+            m_log.WriteLog(LogLevel.Normal, "Modify folder: user " + user + ", fid " + fid + ", name " + name);
 
             m_lock.EnterWriteLock();
 
@@ -389,7 +389,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Core
 
         public void AddFolder(string user, string fid, string name)
         {
-            m_log.WriteLog(LogLevel.INF, "Add folder: user " + user + ", fid " + fid + ", name " + name);
+            m_log.WriteLog(LogLevel.Normal, "Add folder: user " + user + ", fid " + fid + ", name " + name);
 
             m_lock.EnterWriteLock();
 
@@ -406,7 +406,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Core
 
         public bool FolderExists(string user, string fid)
         {
-            m_log.WriteLog(LogLevel.INF, string.Format("Folder exists: user {0}, fid {1}", user, fid));
+            m_log.WriteLog(LogLevel.Normal, string.Format("Folder exists: user {0}, fid {1}", user, fid));
 
             m_lock.EnterReadLock();
 
@@ -425,7 +425,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Core
         /// </summary>
         public Dictionary<string, string> GetRevisionMap(string fid, string uid)
         {
-            m_log.WriteLog(LogLevel.INF, "Reading revision map from memory for source folder ID=" + fid + " and item ID=" + uid);
+            m_log.WriteLog(LogLevel.Normal, "Reading revision map from memory for source folder ID=" + fid + " and item ID=" + uid);
 
             m_lock.EnterReadLock();
 
@@ -441,7 +441,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Core
 
         public void AddRevision(string fid, string uid, string srcRevId, string dstRevId)
         {
-            m_log.WriteLog(LogLevel.INF, "Adding revision map entry " + srcRevId + " => " + dstRevId + " to memory and database for source folder ID=" + fid + " and item ID=" + uid);
+            m_log.WriteLog(LogLevel.Normal, "Adding revision map entry " + srcRevId + " => " + dstRevId + " to memory and database for source folder ID=" + fid + " and item ID=" + uid);
 
             m_lock.EnterWriteLock();
 
@@ -493,7 +493,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Core
         /// </summary>
         public void SetItem(string user, string fid, string uid, string oid, ItemState state)
         {
-            m_log.WriteLog(LogLevel.INF, string.Format("Add item: user {0}, fid {1}, uid {2}, oid {3}, state {4}",
+            m_log.WriteLog(LogLevel.Normal, string.Format("Add item: user {0}, fid {1}, uid {2}, oid {3}, state {4}",
                 user, fid, uid, oid, state));
 
             m_lock.EnterWriteLock();

@@ -102,23 +102,23 @@ namespace Zaltavex.ExchangeMigratorJournal.Database
                     m_nonQueryQueue.Clear();
                 }
 
-                m_log.WriteLog(LogLevel.INFO, string.Format("Going to write {0} commands to DB", cmdQueue.Count));
+                m_log.WriteLog(LogLevel.Normal, string.Format("Going to write {0} commands to DB", cmdQueue.Count));
             } while (Interlocked.Read(ref m_abort) == 0 ||
                      cmdQueue.Count > 0);
 
-            m_log.WriteLog(LogLevel.INFO, "Aborted");
+            m_log.WriteLog(LogLevel.Normal, "Aborted");
         }
 
         private void CreateDatabase(string fullPath)
         {
-            m_log.WriteLog(LogLevel.INFO, "Creating database: " + fullPath);
+            m_log.WriteLog(LogLevel.Normal, "Creating database: " + fullPath);
 
             SQLiteConnection.CreateFile(fullPath);
         }
 
         private string GetConnectionString(string fullName)
         {
-            m_log.WriteLog(LogLevel.INFO, "Getting connection string: " + fullName);
+            m_log.WriteLog(LogLevel.Normal, "Getting connection string: " + fullName);
 
             return "Data Source=" + fullName + "; UseUTF8Encoding=True";
         }
@@ -167,7 +167,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Database
         /// </summary>
         private object ExecuteSingleQueryUnlocked(string query)
         {
-            m_log.WriteLog(LogLevel.INFO, "Executing single query: " + query);
+            m_log.WriteLog(LogLevel.Normal, "Executing single query: " + query);
             using (var command = m_connection.CreateCommand())
             {
                 command.CommandText = query;
@@ -206,7 +206,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Database
             m_lock.EnterReadLock();
             try
             {
-                m_log.WriteLog(LogLevel.INFO, "Executing query: " + query);
+                m_log.WriteLog(LogLevel.Normal, "Executing query: " + query);
                 using (var command = m_connection.CreateCommand())
                 {
                     command.CommandText = query;
@@ -272,7 +272,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Database
             if (cmdQueue.Count == 0)
                 return;
 
-            m_log.WriteLog(LogLevel.INFO, string.Format("Executing {0} non query commands in transaction", cmdQueue.Count));
+            m_log.WriteLog(LogLevel.Normal, string.Format("Executing {0} non query commands in transaction", cmdQueue.Count));
 
             // The connection is shared with the readers and AddSetting, so the batch holds m_lock.
             m_lock.EnterWriteLock();
@@ -287,7 +287,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Database
                     {
                         command.CommandText = cmdQueue.Dequeue();
 
-                        m_log.WriteLog(LogLevel.INFO, command.CommandText);
+                        m_log.WriteLog(LogLevel.Normal, command.CommandText);
 
                         try
                         {
@@ -297,13 +297,13 @@ namespace Zaltavex.ExchangeMigratorJournal.Database
                         {
                             // Only the failing command is undone, e.g. a second INSERT of a unique
                             // key; the rest of the batch still runs and is committed.
-                            m_log.WriteLog(LogLevel.ERROR, "Failed to execute " + command.CommandText + ". Error: " + e.Message);
+                            m_log.WriteLog(LogLevel.Error, "Failed to execute " + command.CommandText + ". Error: " + e.Message);
                         }
                     }
                 }
                 finally
                 {
-                    m_log.WriteLog(LogLevel.INFO, "Transaction commit");
+                    m_log.WriteLog(LogLevel.Normal, "Transaction commit");
 
                     command.Transaction.Commit();
                 }
@@ -323,7 +323,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Database
             if (cmdQueue.Count == 0)
                 return;
 
-            m_log.WriteLog(LogLevel.INFO, string.Format("Executing {0} non query commands in transaction", cmdQueue.Count));
+            m_log.WriteLog(LogLevel.Normal, string.Format("Executing {0} non query commands in transaction", cmdQueue.Count));
             var command = m_connection.CreateCommand();
             int commandCount = cmdQueue.Count;
             int insertCount = 0;
@@ -350,16 +350,16 @@ namespace Zaltavex.ExchangeMigratorJournal.Database
 
                     if (command.CommandText.StartsWith("INSERT"))
                     {
-                        m_log.WriteLog(LogLevel.INFO, string.Format("Insert time: {0}", queryTimeSw.Elapsed.TotalMilliseconds));
+                        m_log.WriteLog(LogLevel.Normal, string.Format("Insert time: {0}", queryTimeSw.Elapsed.TotalMilliseconds));
                         insertTimes += queryTimeSw.Elapsed;
                         insertCount++;
                     }
                     else
                         if (command.CommandText.StartsWith("UPDATE"))
                         {
-                            m_log.WriteLog(LogLevel.INFO, string.Format("Update time: {0}", queryTimeSw.Elapsed.TotalMilliseconds));
+                            m_log.WriteLog(LogLevel.Normal, string.Format("Update time: {0}", queryTimeSw.Elapsed.TotalMilliseconds));
                             if (queryTimeSw.Elapsed.TotalMilliseconds > 50)
-                                m_log.WriteLog(LogLevel.INFO, "Update command: " + command.CommandText);
+                                m_log.WriteLog(LogLevel.Normal, "Update command: " + command.CommandText);
                             updateTimes += queryTimeSw.Elapsed;
                             updateCount++;
                         }
@@ -367,7 +367,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Database
             }
             finally
             {
-                m_log.WriteLog(LogLevel.INFO, "Transaction commit");
+                m_log.WriteLog(LogLevel.Normal, "Transaction commit");
                 commitTimeSw.Start();
                 command.Transaction.Commit();
                 commitTimeSw.Stop();
@@ -376,12 +376,12 @@ namespace Zaltavex.ExchangeMigratorJournal.Database
 
                 if (commandCount > 0)
                 {
-                    m_log.WriteLog(LogLevel.INFO, string.Format("Transaction time: {0}", totalSw.Elapsed.TotalMilliseconds));
-                    m_log.WriteLog(LogLevel.INFO, string.Format("Commit time: {0}", commitTimeSw.Elapsed.TotalMilliseconds));
-                    m_log.WriteLog(LogLevel.INFO, string.Format("Commands: {0}, {1}", commandCount, totalSw.Elapsed.TotalMilliseconds / commandCount));
+                    m_log.WriteLog(LogLevel.Normal, string.Format("Transaction time: {0}", totalSw.Elapsed.TotalMilliseconds));
+                    m_log.WriteLog(LogLevel.Normal, string.Format("Commit time: {0}", commitTimeSw.Elapsed.TotalMilliseconds));
+                    m_log.WriteLog(LogLevel.Normal, string.Format("Commands: {0}, {1}", commandCount, totalSw.Elapsed.TotalMilliseconds / commandCount));
 
-                    m_log.WriteLog(LogLevel.INFO, string.Format("Inserts: {0}, {1}", insertCount, insertTimes.TotalMilliseconds / insertCount));
-                    m_log.WriteLog(LogLevel.INFO, string.Format("Updates: {0}, {1}", updateCount, updateTimes.TotalMilliseconds / updateCount));
+                    m_log.WriteLog(LogLevel.Normal, string.Format("Inserts: {0}, {1}", insertCount, insertTimes.TotalMilliseconds / insertCount));
+                    m_log.WriteLog(LogLevel.Normal, string.Format("Updates: {0}, {1}", updateCount, updateTimes.TotalMilliseconds / updateCount));
                 }
             }
         }
@@ -411,7 +411,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Database
         {
             if (!string.IsNullOrEmpty(input) && input.IndexOf('\0') != -1)
             {
-                m_log.WriteLog(LogLevel.ERROR, "There is binary zero in data which will be saved into db: " + input);
+                m_log.WriteLog(LogLevel.Error, "There is binary zero in data which will be saved into db: " + input);
             }
 
             return EscapeString(input);
@@ -471,7 +471,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Database
                     }
                     catch (Exception e)
                     {
-                        m_log.WriteLog(LogLevel.FATAL_ERROR, "Failed to add setting " + key + " to database. Error: " + e.ToString());
+                        m_log.WriteLog(LogLevel.Error, "Failed to add setting " + key + " to database. Error: " + e.ToString());
                     }
                 }
             }
@@ -514,7 +514,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Database
             }
 
             // The two counts differ whenever memory.AddUser returns false for a row.
-            m_log.WriteLog(LogLevel.ERROR, string.Format("Added {0} of {1} users from database", addedCount, count));
+            m_log.WriteLog(LogLevel.Error, string.Format("Added {0} of {1} users from database", addedCount, count));
         }
 
         public void LoadMailingLists(JournalMemory memory)
@@ -534,7 +534,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Database
                 count++;
             }
 
-            m_log.WriteLog(LogLevel.ERROR, string.Format("Added {0} mailinglists from database", count));
+            m_log.WriteLog(LogLevel.Error, string.Format("Added {0} mailinglists from database", count));
         }
 
         public void LoadFolders(JournalMemory memory)
@@ -565,7 +565,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Database
                 count++;
             }
 
-            m_log.WriteLog(LogLevel.ERROR, string.Format("Added {0} of {1} folders from database", addedCount, count));
+            m_log.WriteLog(LogLevel.Error, string.Format("Added {0} of {1} folders from database", addedCount, count));
         }
 
         public void LoadItems(JournalMemory memory)
@@ -588,7 +588,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Database
                 count++;
             }
 
-            m_log.WriteLog(LogLevel.ERROR, string.Format("Added {0} of {1} items from database", addedCount, count));
+            m_log.WriteLog(LogLevel.Error, string.Format("Added {0} of {1} items from database", addedCount, count));
         }
 
         public void LoadRevisions(JournalMemory memory)
@@ -608,7 +608,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Database
                 count++;
             }
 
-            m_log.WriteLog(LogLevel.ERROR, string.Format("Added {0} of {1} revisions from database", addedCount, count));
+            m_log.WriteLog(LogLevel.Error, string.Format("Added {0} of {1} revisions from database", addedCount, count));
         }
 
         public void LoadSubscribed(JournalMemory memory)
@@ -626,7 +626,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Database
                 count++;
             }
 
-            m_log.WriteLog(LogLevel.ERROR, string.Format("Added {0} of {1} subscribed folders from database", addedCount, count));
+            m_log.WriteLog(LogLevel.Error, string.Format("Added {0} of {1} subscribed folders from database", addedCount, count));
         }
 
         #region public methods
@@ -647,14 +647,14 @@ namespace Zaltavex.ExchangeMigratorJournal.Database
 
             if (!File.Exists(m_fullPath))
             {
-                m_log.WriteLog(LogLevel.INFO, "Creating database " + m_fullPath);
+                m_log.WriteLog(LogLevel.Normal, "Creating database " + m_fullPath);
 
                 CreateDatabase(m_fullPath);
             }
 
             if (m_connection != null && m_connection.State != ConnectionState.Open)
             {
-                m_log.WriteLog(LogLevel.INFO, "Openning connection");
+                m_log.WriteLog(LogLevel.Normal, "Openning connection");
 
                 m_connection.Open();
             }
@@ -682,7 +682,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Database
             if (m_connection != null &&
                 m_connection.State != ConnectionState.Closed)
             {
-                m_log.WriteLog(LogLevel.INFO, "Closing connection");
+                m_log.WriteLog(LogLevel.Normal, "Closing connection");
 
                 m_connection.Close();
 
@@ -734,7 +734,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Database
         {
             var escapedUser = CheckedEscapeString(user);
 
-            m_log.WriteLog(LogLevel.INFO, "Deleting user " + escapedUser);
+            m_log.WriteLog(LogLevel.Normal, "Deleting user " + escapedUser);
 
             QueueNonQueryCommand("DELETE FROM subscribed WHERE user='" + escapedUser + "'");
             QueueNonQueryCommand("DELETE FROM revisions WHERE EXISTS (SELECT NULL FROM items WHERE items.user = '" + escapedUser + "' AND items.fid = revisions.fid AND items.uid = revisions.uid)");
@@ -748,7 +748,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Database
         {
             var escapedUser = CheckedEscapeString(user);
 
-            m_log.WriteLog(LogLevel.INFO, "Adding user " + escapedUser);
+            m_log.WriteLog(LogLevel.Normal, "Adding user " + escapedUser);
 
             QueueNonQueryCommand("INSERT INTO users VALUES ('" + escapedUser + "', null)");
         }
@@ -757,7 +757,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Database
         {
             var escapedName = CheckedEscapeString(name);
 
-            m_log.WriteLog(LogLevel.INFO, "Adding mailing list " + escapedName);
+            m_log.WriteLog(LogLevel.Normal, "Adding mailing list " + escapedName);
 
             QueueNonQueryCommand("INSERT INTO mailinglists (name, migrated) VALUES ('" + escapedName + "', FALSE)");
         }
@@ -766,7 +766,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Database
         {
             var escapedName = CheckedEscapeString(name);
 
-            m_log.WriteLog(LogLevel.INFO, "Mailing list " + escapedName + " sucessfully migrated");
+            m_log.WriteLog(LogLevel.Normal, "Mailing list " + escapedName + " sucessfully migrated");
 
             QueueNonQueryCommand("UPDATE mailinglists SET migrated=TRUE WHERE name='" + escapedName + "'");
         }
@@ -782,7 +782,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Database
             if (string.IsNullOrEmpty(newSyncState) ||
                 newSyncState.Equals("null", StringComparison.OrdinalIgnoreCase))
             {
-                m_log.WriteLog(LogLevel.INFO, "Update folder sync state: user " + escapedUser + ", fid " + escapedFid + ", newSyncState NULL");
+                m_log.WriteLog(LogLevel.Normal, "Update folder sync state: user " + escapedUser + ", fid " + escapedFid + ", newSyncState NULL");
 
                 QueueNonQueryCommand("UPDATE folders SET syncState=NULL WHERE user='" + escapedUser + "' AND fid='" + escapedFid + "'");
 
@@ -792,7 +792,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Database
             }
             else
             {
-                m_log.WriteLog(LogLevel.INFO, "Update folder sync state: user " + escapedUser + ", fid " + escapedFid + ", newSyncState " + escapedState);
+                m_log.WriteLog(LogLevel.Normal, "Update folder sync state: user " + escapedUser + ", fid " + escapedFid + ", newSyncState " + escapedState);
 
                 QueueNonQueryCommand("UPDATE folders SET syncState='" + escapedState + "' WHERE user='" + escapedUser + "' AND fid='" + escapedFid + "'");
             }
@@ -803,7 +803,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Database
             var escapedUser = CheckedEscapeString(user);
             var escapedFid = CheckedEscapeString(fid);
 
-            m_log.WriteLog(LogLevel.INFO, "Delete folder: user " + escapedUser + ", fid " + escapedFid);
+            m_log.WriteLog(LogLevel.Normal, "Delete folder: user " + escapedUser + ", fid " + escapedFid);
 
             QueueNonQueryCommand("DELETE FROM folders WHERE user='" + escapedUser + "' AND fid='" + escapedFid + "'");
 
@@ -816,7 +816,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Database
             var escapedFid = CheckedEscapeString(fid);
             var escapedUser = CheckedEscapeString(userName);
 
-            m_log.WriteLog(LogLevel.INFO, "Update folder: user " + escapedUser + ", fid " + escapedFid + ", name " + escapedName);
+            m_log.WriteLog(LogLevel.Normal, "Update folder: user " + escapedUser + ", fid " + escapedFid + ", name " + escapedName);
 
             QueueNonQueryCommand("UPDATE folders SET name='" + escapedName + "' WHERE user='" + escapedUser + "' AND fid='" + escapedFid + "'");
         }
@@ -827,7 +827,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Database
             var escapedFid = CheckedEscapeString(fid);
             var escapedUser = CheckedEscapeString(userName);
 
-            m_log.WriteLog(LogLevel.INFO, "Add folder: user " + escapedUser + ", fid " + escapedFid + ", name " + escapedName);
+            m_log.WriteLog(LogLevel.Normal, "Add folder: user " + escapedUser + ", fid " + escapedFid + ", name " + escapedName);
 
             // A new folder starts with the text null as its sync state, not SQL NULL. The loaders
             // treat the two the same way.

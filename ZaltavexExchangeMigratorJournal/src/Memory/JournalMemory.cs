@@ -17,7 +17,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Memory
                 return user.GetFailedItemList( fid );
             }
 
-            m_log.WriteLog( LogLevel.Errors, "Missing master object " + masterObjectName + " in journal memory." );
+            m_log.WriteLog( LogLevel.Error, "Missing master object " + masterObjectName + " in journal memory." );
             return null;
         }
 
@@ -28,7 +28,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Memory
                 return user.GetFolderList();
             }
 
-            m_log.WriteLog( LogLevel.Errors, "Missing master object " + masterObject + " in journal memory." );
+            m_log.WriteLog( LogLevel.Error, "Missing master object " + masterObject + " in journal memory." );
             return new List<string>();
         }
 
@@ -39,7 +39,7 @@ namespace Zaltavex.ExchangeMigratorJournal.Memory
                 return user.FolderSyncState;
             }
 
-            m_log.WriteLog( LogLevel.Errors, "Missing master object " + username + " in journal memory." );
+            m_log.WriteLog( LogLevel.Error, "Missing master object " + username + " in journal memory." );
             return null;
         }
         

@@ -286,7 +286,7 @@ namespace Zaltavex.ExchangeMigratorConsole.Core.ApplicationInternals
     {
       if (this.m_log != null)
       {
-        this.m_log.WriteLog(LogLevel.MessageSetDebug, message);
+        this.m_log.WriteLog(LogLevel.Debug, message);
       }
     }
 

@@ -423,7 +423,7 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
                     }
                 }
                 string message = builder.ToString();
-                Logger.Instance.WriteLog(LogLevel.VERBOSE, "Allias collisions:\n" + message);
+                Logger.Instance.WriteLog(LogLevel.Detailed, "Allias collisions:\n" + message);
                 using (FormAskQuestion dialog = new FormAskQuestion("Alias collisions", "Some aliases have collision:\n" + message + "Do you want to continue?"))
                 {
                     dialog.ResizeQuestion();
@@ -472,7 +472,7 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
                 }
 
                 string message = builder.ToString();
-                Logger.Instance.WriteLog(LogLevel.ERROR, "There are collisions:\n" + message);
+                Logger.Instance.WriteLog(LogLevel.Error, "There are collisions:\n" + message);
                 using (FormError msgBox = new FormError("There are collisions:\n" + message))
                 {
                     msgBox.AutoSize = true;
@@ -793,7 +793,7 @@ namespace Zaltavex.ExchangeMigratorConsole.Gui.Forms.Wizard.Pages
                     }
                     else
                     {
-                        Logger.Instance.WriteLog(LogLevel.ERROR, String.Format("Selected item \"{0}\" from domain \"{1}\" does not have id, it will be skipped.", row["Address"], Name));
+                        Logger.Instance.WriteLog(LogLevel.Error, String.Format("Selected item \"{0}\" from domain \"{1}\" does not have id, it will be skipped.", row["Address"], Name));
                     }
                 }
 
