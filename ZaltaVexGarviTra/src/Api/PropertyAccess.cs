@@ -44,11 +44,11 @@ namespace Zaltavex.GarviTra.Api
 
         public string GetAccountType()
         {
-            var m = new System.Net.Mail.MailAddress(m_credentials.Email);
+            var address = new System.Net.Mail.MailAddress(m_credentials.Email);
             string xml = string.Format("<iq sid='{0}' format='application/xml'><query xmlns='admin:iq:rpc'>" +
                 "<commandname>getaccountsinfolist</commandname>" +
                 "<commandparams><domainstr>{1}</domainstr>" +
-                "<filter><namemask>{2}</namemask></filter></commandparams></query></iq>", m_sid, SecurityElement.Escape(m.Host), SecurityElement.Escape(m_credentials.Email));
+                "<filter><namemask>{2}</namemask></filter></commandparams></query></iq>", m_sid, SecurityElement.Escape(address.Host), SecurityElement.Escape(m_credentials.Email));
             var resultXml = m_auth.ResponseRequestFromApi(xml);
 
             XmlNamespaceManager nsmgr = new XmlNamespaceManager(resultXml.NameTable);

@@ -72,8 +72,7 @@ namespace Zaltavex.GarviTra.Images
             myAssembly = myAssembly ?? System.Reflection.Assembly.GetCallingAssembly();
             if ( myAssembly != null )
             {                
-                System.IO.Stream myStream = null;
-                myStream = myAssembly.GetManifestResourceStream(imageName);
+                System.IO.Stream myStream = myAssembly.GetManifestResourceStream(imageName);
                 if ( myStream != null)
                 {
                     // A copy, because a bitmap read from a stream needs that stream as long as it lives.
@@ -93,8 +92,7 @@ namespace Zaltavex.GarviTra.Images
             System.Reflection.Assembly myAssembly = System.Reflection.Assembly.GetCallingAssembly();
             if (myAssembly != null)
             {
-                System.IO.Stream myStream = null;
-                myStream = myAssembly.GetManifestResourceStream(iconName);
+                System.IO.Stream myStream = myAssembly.GetManifestResourceStream(iconName);
                 if (myStream != null)
                 {
                     retVal = new Icon(myStream);
